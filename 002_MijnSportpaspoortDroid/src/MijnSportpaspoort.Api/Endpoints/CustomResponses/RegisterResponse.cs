@@ -1,0 +1,8 @@
+using MijnSportpaspoort.Store.Models;
+
+namespace MijnSportpaspoort.Api.Endpoints.CustomResponses
+{
+    public class RegisterResponse : LoginResponse
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace MijnSportpaspoort.Api.Endpoints
+{
+    public class BaseEndpoint
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace MijnSportpaspoort.Exceptions
+{
+    public class UserAlreadyHasInjury : Exception
+    {
+
+    }
+}
