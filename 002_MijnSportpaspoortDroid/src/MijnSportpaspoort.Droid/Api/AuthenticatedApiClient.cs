@@ -3,7 +3,6 @@ using System.IO;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Threading.Tasks;
-using Javax.Net.Ssl;
 using MijnSportpaspoort.Interfaces;
 using Newtonsoft.Json;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Net.Http;
 using System.Threading.Tasks;
-using Javax.Net.Ssl;
 using MijnSportpaspoort.Interfaces;
 using Newtonsoft.Json.Linq;
 using Xamarin.Android.Net;
@@ -10,7 +9,7 @@ namespace MijnSportpaspoort.Api
 {
     public abstract class Client : IApiClient
     {
-        private readonly string Host = "https://app-backend.example/api/"; 
+        private readonly string Host = Environment.GetEnvironmentVariable("MIJNSPORTPASPOORT_API") ?? "https://app-backend.example/api/"; 
         private HttpClient client; 
         public static string PrivacyURL = "https://app-website.example/privacy-policy/"; 
         

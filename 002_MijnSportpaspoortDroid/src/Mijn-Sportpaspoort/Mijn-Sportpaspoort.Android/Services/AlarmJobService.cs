@@ -21,8 +21,8 @@ namespace MijnSportpaspoort.Droid.Services
         public override bool OnStartJob(Android.App.Job.JobParameters @params)
         {
             Intent i = new Intent();
-            i.PutExtra(NotificationService.IntentNotificationDayOfTraining, (int)System.DateTime.Now.DayOfWeek);
-            i.PutExtra(NotificationService.IntentNotificationID, 1);
+            i.PutExtra(Droid.Services.NotificationService.IntentNotificationDayOfTraining, (int)System.DateTime.Now.DayOfWeek);
+            i.PutExtra(Droid.Services.NotificationService.IntentNotificationID, 1);
 
             DI.Container.GetInstance<Interfaces.INotificationService>().HandleIncomingIntent(this, i);
             

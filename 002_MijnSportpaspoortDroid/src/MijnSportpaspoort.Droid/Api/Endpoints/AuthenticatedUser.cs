@@ -17,7 +17,7 @@ namespace MijnSportpaspoort.Api.Endpoints
         /// <summary>
         /// Renew token
         /// </summary>
-        public async Task<string> RenewToken(User user)
+        public async Task<string> RenewToken(Store.Models.User user)
         {
             this.Client.SetToken(user.Token);
 

@@ -13,7 +13,6 @@ using Android.Widget;
 using MijnSportpaspoort.Droid.Adapters;
 using MijnSportpaspoort.Droid.Helpers;
 using MijnSportpaspoort.Droid.Interfaces;
-using MijnSportpaspoort.Droid.Listeners;
 using MijnSportpaspoort.Droid.Views.Dialogs;
 using MijnSportpaspoort.Exceptions;
 using MijnSportpaspoort.Interfaces.Repositories;

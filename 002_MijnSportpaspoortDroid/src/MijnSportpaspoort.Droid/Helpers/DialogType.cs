@@ -1,0 +1,8 @@
+namespace MijnSportpaspoort.Droid.Helpers
+{
+    public enum DialogType
+    {
+        Info,
+        Alert
+    }
+}

@@ -1,0 +1,8 @@
+namespace MijnSportpaspoort.Droid.Views.EditAccount
+{
+    public enum AccountPage
+    {
+        Player,
+        Trainer
+    }
+}

@@ -1,0 +1,9 @@
+using System.Threading.Tasks;
+
+namespace MijnSportpaspoort.Services
+{
+    public abstract class SharedApplication
+    {
+        public abstract Task RegisterNotifications();
+    }
+}

@@ -1,0 +1,26 @@
+// Stand-in for Android.Content.PM enums and Android.Manifest.Permission names.
+namespace Android.Content.PM
+{
+    public enum Permission
+    {
+        Denied = -1,
+        Granted = 0
+    }
+
+    public enum ScreenOrientation
+    {
+        Unspecified = -1,
+        Portrait = 1
+    }
+}
+
+namespace Android
+{
+    public static class Manifest
+    {
+        public static class Permission
+        {
+            public const string Camera = "android.permission.CAMERA";
+        }
+    }
+}

@@ -1,0 +1,60 @@
+// Stand-in for Android.Support.V4.App.NotificationCompat: builds an Android.App.Notification.
+using Android.App;
+using Android.Content;
+using Android.Graphics;
+
+namespace Android.Support.V4.App
+{
+    public class NotificationCompat
+    {
+        public const int PriorityDefault = 0;
+
+        public abstract class Style
+        {
+        }
+
+        public class BigTextStyle : Style
+        {
+            public BigTextStyle SetBigContentTitle(string title) => this;
+        }
+
+        public class Builder
+        {
+            readonly Notification notification = new Notification();
+
+            public Builder(Context context, string channelId)
+            {
+            }
+
+            public Builder SetStyle(Style style) => this;
+
+            public Builder SetPriority(int pri) => this;
+
+            public Builder SetLargeIcon(Bitmap icon) => this;
+
+            public Builder SetColor(int argb) => this;
+
+            public Builder SetSmallIcon(int icon) => this;
+
+            public Builder SetContentTitle(string title)
+            {
+                notification.Title = title;
+                return this;
+            }
+
+            public Builder SetContentText(string text)
+            {
+                notification.Text = text;
+                return this;
+            }
+
+            public Builder SetContentIntent(PendingIntent intent)
+            {
+                notification.ContentIntent = intent;
+                return this;
+            }
+
+            public Notification Build() => notification;
+        }
+    }
+}

@@ -1,0 +1,159 @@
+using System.IO;
+using System.Linq;
+using Android.Host;
+using MijnSportpaspoort.Droid;
+using MijnSportpaspoort.Droid.Views;
+using MijnSportpaspoort.Interfaces.Services;
+using SkiaSharp;
+using Xunit;
+
+namespace MijnSportpaspoort.Tests.Screens
+{
+    public class AccountScreens : ScreenTest
+    {
+        public AccountScreens(AppFixture fixture) : base(fixture)
+        {
+        }
+
+        [Fact]
+        public void LogIn()
+        {
+            AndroidHost.Start(typeof(MainActivity));
+            AndroidHost.Tap("btnLogin");
+            Assert.Contains("Gebruikersnaam of wachtwoord niet ingevuld", AndroidHost.TakeToasts());
+            AndroidHost.Type("etUsername", "speler@example.nl");
+            AndroidHost.Type("etPassword", "fout");
+            AndroidHost.Tap("btnLogin");
+            Assert.Contains("Gebruikersnaam of wachtwoord onjuist", AndroidHost.TakeToasts());
+
+            AndroidHost.Type("etPassword", "welkom123");
+            AndroidHost.Tap("btnLogin");
+
+            Assert.IsType<MainActivity>(AndroidHost.TopActivity);
+            Assert.Equal("Sam Speler", Text("tvUserName"));
+            var screen = AndroidHost.Screen();
+            Assert.Contains("JO19-1", screen);
+            Assert.Contains("Fysio Centrum", screen);
+            Assert.NotEmpty(Text("adviceLabel"));
+            Assert.NotNull(AndroidHost.Find("llBargraph"));
+            Assert.Null(AndroidHost.Find("tvNoRpeData"));
+        }
+
+        [Fact]
+        public void ForgotPassword()
+        {
+            AndroidHost.Start(typeof(MainActivity));
+            AndroidHost.Tap("tvForgottenPassword");
+            AndroidHost.Type("etEmail", "speler@example.nl");
+            AndroidHost.Tap("btnReset");
+            Assert.Equal("Nieuw wachtwoord aangevraagd", AndroidHost.Dialogs.Single().Title);
+            AndroidHost.Dialog("OK");
+            Assert.IsType<LoginView>(AndroidHost.TopActivity);
+        }
+
+        [Fact]
+        public void RegisterPlayer()
+        {
+            AndroidHost.Start(typeof(MainActivity));
+            AndroidHost.Tap("tvCreateAccount");
+            FillAccount("speler2@example.nl");
+            AndroidHost.Tap("btnSubmit");
+            Assert.Contains("Selecteer een trainer", AndroidHost.TakeToasts());
+            AndroidHost.Tap("tvTrainers");
+            AndroidHost.Dialog("Tom Trainer");
+            AndroidHost.Tap("btnSubmit");
+            System.IO.File.WriteAllText("/tmp/scr1.txt", AndroidHost.Screen());
+            AndroidHost.Dialog("OK");
+            Assert.IsType<LoginView>(AndroidHost.TopActivity);
+        }
+
+        [Fact]
+        public void RegisterTrainer()
+        {
+            AndroidHost.Start(typeof(MainActivity));
+            AndroidHost.Tap("tvCreateAccount");
+            AndroidHost.Tap("tvTrainer");
+            FillAccount("trainer3@example.nl");
+            AndroidHost.Tap("ivAddTraining");
+            System.IO.File.WriteAllText("/tmp/scr2.txt", AndroidHost.Screen());
+            AndroidHost.Tap("tvDay");
+            AndroidHost.Dialog("Woensdag");
+            AndroidHost.Tap("tvBegin");
+            AndroidHost.Pick("18:00");
+            AndroidHost.Tap("tvEnd");
+            AndroidHost.Pick("19:30");
+            AndroidHost.Dialog("Opslaan");
+            Assert.Contains("18:00 - 19:30", AndroidHost.Screen());
+            AndroidHost.Tap("btnSubmit");
+            Assert.Equal("Account aangemaakt", AndroidHost.Dialogs.Single().Title);
+        }
+
+        private static void FillAccount(string email)
+        {
+            AndroidHost.Type("etFirstName", "Kim");
+            AndroidHost.Type("etSurname", "de Vries");
+            AndroidHost.Type("etEmail", email);
+            AndroidHost.Type("etPassword", "geheim1");
+            AndroidHost.Type("etPasswordRe", "geheim1");
+            AndroidHost.Tap("tvClubs");
+            AndroidHost.Dialog("VV Voorbeeld");
+            AndroidHost.Tap("tvTeams");
+            AndroidHost.Dialog("JO19-1");
+            AndroidHost.Tap("conditionsSwitch");
+        }
+
+        [Fact]
+        public void EditAccount()
+        {
+            Login("speler@example.nl");
+            AndroidHost.Tap("ciProfilePicture");
+            AndroidHost.Dialog("Profiel bewerken");
+            Assert.Equal("ACCOUNT BEWERKEN", Text("txtHeader"));
+            AndroidHost.Type("etFirstName", "Anna");
+            AndroidHost.Tap("btnSubmit");
+            Assert.StartsWith("Anna ", Text("tvUserName"));
+        }
+
+        [Fact]
+        public void AcceptConditions()
+        {
+            Login("nieuw@example.nl");
+            Assert.Equal("Voorwaarden accepteren", AndroidHost.Dialogs.Single().Title);
+            AndroidHost.Dialog("Voorwaarden bekijken");
+            Assert.Contains(Api.Client.PrivacyURL, AndroidHost.OpenedUrls);
+            AndroidHost.Dialog("Akkoord");
+            Assert.Empty(AndroidHost.Dialogs);
+            Assert.True(AndroidHost.Run(() => DI.Container.GetInstance<IUserService>().CurrentUser()).Result.Conditions);
+        }
+
+        [Fact]
+        public void AvatarFromCamera()
+        {
+            var file = Path.Combine(Path.GetTempPath(), "camera.jpg");
+            using (var bitmap = new SKBitmap(40, 30))
+            using (var stream = File.Create(file))
+            {
+                bitmap.Encode(stream, SKEncodedImageFormat.Jpeg, 90);
+            }
+            AndroidHost.CameraPicture = file;
+
+            Login("speler@example.nl");
+            AndroidHost.Tap("ciProfilePicture");
+            AndroidHost.Dialog("Foto instellen");
+
+            Assert.True(DI.Container.GetInstance<IUserService>().HasAvatar());
+            Assert.Empty(AndroidHost.TakeToasts());
+        }
+
+        [Fact]
+        public void LogOut()
+        {
+            Login("speler@example.nl");
+            AndroidHost.Tap("ciProfilePicture");
+            AndroidHost.Dialog("Uitloggen");
+            AndroidHost.Dialog("OK");
+            Assert.IsType<LoginView>(AndroidHost.TopActivity);
+            Assert.Null(DI.Container.GetInstance<IUserService>().CurrentUser().Result);
+        }
+    }
+}

@@ -1,0 +1,91 @@
+using System;
+using Android.Host;
+using Xunit;
+
+namespace MijnSportpaspoort.Tests.Screens
+{
+    public class RpeScreens : ScreenTest
+    {
+        public RpeScreens(AppFixture fixture) : base(fixture)
+        {
+        }
+
+        [Fact]
+        public void EnterTodaysScore()
+        {
+            Login("speler@example.nl");
+            AndroidHost.Tap("tvRpeScore");
+            AndroidHost.Tap("tvScore");
+            AndroidHost.Dialog("7 - Zeer zwaar");
+            AndroidHost.Tap("btnSubmit");
+            Assert.Contains("Aantal minuten niet ingevuld", AndroidHost.TakeToasts());
+            AndroidHost.Type("etMinutes", "60");
+            AndroidHost.Tap("btnSubmit");
+            if (AndroidHost.Dialogs.Count > 0)
+            {
+                AndroidHost.Dialog("OK");
+            }
+
+            AndroidHost.Tap("tvRpeScore");
+            Assert.Contains("U heeft voor vandaag al een EMI score gegeven.", AndroidHost.TakeToasts());
+        }
+
+        [Fact]
+        public void ScoreLog()
+        {
+            Login("speler@example.nl");
+            AndroidHost.Tap("btnRpeLog");
+            Assert.Contains(DateTime.Today.AddDays(-1).ToString("dd MMMM yyyy"), AndroidHost.Screen());
+        }
+
+        [Fact]
+        public void AboutScore()
+        {
+            Login("speler@example.nl");
+            AndroidHost.Tap("ibRpeInfo");
+            Assert.Contains("EMI", Text("tvAboutRpe"));
+            AndroidHost.Back();
+            Assert.Equal("Sam Speler", Text("tvUserName"));
+        }
+
+        [Fact]
+        public void ReportAndEndInjury()
+        {
+            Login("speler@example.nl");
+            AndroidHost.Tap("btnAddInjury");
+            AndroidHost.Type("etDescription", "Enkel verstuikt");
+            AndroidHost.Tap("btnSubmit");
+            Assert.Contains("Uw blessure is gemeld.", AndroidHost.TakeToasts());
+            Assert.Equal("BLESSUREVRIJ MELDEN", Text("btnAddInjury"));
+
+            AndroidHost.Tap("btnAddInjury");
+            AndroidHost.Dialog("OK");
+            Assert.Contains("Uw blessuremelding is beëindigd.", AndroidHost.TakeToasts());
+            Assert.Equal("BLESSURE MELDEN", Text("btnAddInjury"));
+        }
+
+        [Fact]
+        public void TrainerSeesLastMatchAndPlayerScores()
+        {
+            Login("trainer@example.nl");
+            Assert.NotNull(AndroidHost.Find("playerRpeRecyclerView"));
+            AndroidHost.Item("playerRpeRecyclerView", 0);
+            Assert.Equal("Sam Speler", Text("tvName"));
+            Assert.Contains(DateTime.Today.AddDays(-1).ToString("dd MMMM yyyy"), AndroidHost.Screen());
+        }
+
+        [Fact]
+        public void NotificationAfterTraining()
+        {
+            Login("speler@example.nl");
+            Assert.NotEmpty(AndroidHost.Jobs);
+            AndroidHost.RunJobs();
+            Assert.Single(AndroidHost.Notifications);
+
+            AndroidHost.Boot();
+            Assert.NotEmpty(AndroidHost.Jobs);
+            AndroidHost.RunJobs();
+            Assert.Single(AndroidHost.Notifications);
+        }
+    }
+}
