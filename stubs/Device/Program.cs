@@ -30,7 +30,7 @@ namespace Device
             }
             catch (Exception e)
             {
-                Console.WriteLine("error: " + e.GetBaseException());
+                Console.WriteLine("error: " + e.GetBaseException().Message);
             }
             try
             {

@@ -22,7 +22,6 @@ namespace Android.App
     {
         internal string Title;
         internal string Text;
-        internal PendingIntent ContentIntent;
     }
 
     public class NotificationManager

@@ -48,11 +48,7 @@ namespace Android.Support.V4.App
                 return this;
             }
 
-            public Builder SetContentIntent(PendingIntent intent)
-            {
-                notification.ContentIntent = intent;
-                return this;
-            }
+            public Builder SetContentIntent(PendingIntent intent) => this;
 
             public Notification Build() => notification;
         }

@@ -35,7 +35,7 @@ namespace MijnSportpaspoort.Tests.Screens
             Assert.Contains("JO19-1", screen);
             Assert.Contains("Fysio Centrum", screen);
             Assert.NotEmpty(Text("adviceLabel"));
-            Assert.NotNull(AndroidHost.Find("llBargraph"));
+            Assert.Contains("WEEK ", screen);
             Assert.Null(AndroidHost.Find("tvNoRpeData"));
         }
 
@@ -56,13 +56,12 @@ namespace MijnSportpaspoort.Tests.Screens
         {
             AndroidHost.Start(typeof(MainActivity));
             AndroidHost.Tap("tvCreateAccount");
-            FillAccount("speler2@example.nl");
+            FillAccount("speler2@example.nl", "JO19-1");
             AndroidHost.Tap("btnSubmit");
             Assert.Contains("Selecteer een trainer", AndroidHost.TakeToasts());
             AndroidHost.Tap("tvTrainers");
             AndroidHost.Dialog("Tom Trainer");
             AndroidHost.Tap("btnSubmit");
-            System.IO.File.WriteAllText("/tmp/scr1.txt", AndroidHost.Screen());
             AndroidHost.Dialog("OK");
             Assert.IsType<LoginView>(AndroidHost.TopActivity);
         }
@@ -73,9 +72,8 @@ namespace MijnSportpaspoort.Tests.Screens
             AndroidHost.Start(typeof(MainActivity));
             AndroidHost.Tap("tvCreateAccount");
             AndroidHost.Tap("tvTrainer");
-            FillAccount("trainer3@example.nl");
+            FillAccount("trainer3@example.nl", "JO17-2");
             AndroidHost.Tap("ivAddTraining");
-            System.IO.File.WriteAllText("/tmp/scr2.txt", AndroidHost.Screen());
             AndroidHost.Tap("tvDay");
             AndroidHost.Dialog("Woensdag");
             AndroidHost.Tap("tvBegin");
@@ -88,7 +86,7 @@ namespace MijnSportpaspoort.Tests.Screens
             Assert.Equal("Account aangemaakt", AndroidHost.Dialogs.Single().Title);
         }
 
-        private static void FillAccount(string email)
+        private static void FillAccount(string email, string team)
         {
             AndroidHost.Type("etFirstName", "Kim");
             AndroidHost.Type("etSurname", "de Vries");
@@ -98,7 +96,7 @@ namespace MijnSportpaspoort.Tests.Screens
             AndroidHost.Tap("tvClubs");
             AndroidHost.Dialog("VV Voorbeeld");
             AndroidHost.Tap("tvTeams");
-            AndroidHost.Dialog("JO19-1");
+            AndroidHost.Dialog(team);
             AndroidHost.Tap("conditionsSwitch");
         }
 

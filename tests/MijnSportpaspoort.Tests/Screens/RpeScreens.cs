@@ -21,10 +21,6 @@ namespace MijnSportpaspoort.Tests.Screens
             Assert.Contains("Aantal minuten niet ingevuld", AndroidHost.TakeToasts());
             AndroidHost.Type("etMinutes", "60");
             AndroidHost.Tap("btnSubmit");
-            if (AndroidHost.Dialogs.Count > 0)
-            {
-                AndroidHost.Dialog("OK");
-            }
 
             AndroidHost.Tap("tvRpeScore");
             Assert.Contains("U heeft voor vandaag al een EMI score gegeven.", AndroidHost.TakeToasts());

@@ -304,6 +304,7 @@ namespace MijnSportpaspoort.Droid.Views.EditAccount
         {
             Keyboard.Hide(this);
             var trainer = accountPage == AccountPage.Trainer;
+            var editing = Editing;
             Email = Email.Trim();
             if (trainer && !validateTrainerFields())
                 return;
@@ -376,7 +377,7 @@ namespace MijnSportpaspoort.Droid.Views.EditAccount
                 IsLoading = false;
             }
 
-            if (!Editing)
+            if (!editing)
             {
                 AlertDialogHelper.ShowConfirmDialog(this, "Account aangemaakt",
                     "U ontvangt binnenkort een link in uw e-mail waarmee u uw account kunt activeren.", DialogType.Info, () => StartActivity(typeof(LoginView)));
