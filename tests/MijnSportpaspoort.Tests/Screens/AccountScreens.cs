@@ -118,16 +118,17 @@ namespace MijnSportpaspoort.Tests.Screens
             Login("nieuw@example.nl");
             Assert.Equal("Voorwaarden accepteren", AndroidHost.Dialogs.Single().Title);
             AndroidHost.Dialog("Voorwaarden bekijken");
+            Until(() => AndroidHost.Dialogs.Count > 0);
             Assert.Contains(Api.Client.PrivacyURL, AndroidHost.OpenedUrls);
             AndroidHost.Dialog("Akkoord");
             Assert.Empty(AndroidHost.Dialogs);
-            Assert.True(AndroidHost.Run(() => DI.Container.GetInstance<IUserService>().CurrentUser()).Result.Conditions);
+            Assert.True(DI.Container.GetInstance<IUserService>().CurrentUser().Result.Conditions);
         }
 
         [Fact]
         public void AvatarFromCamera()
         {
-            var file = Path.Combine(Path.GetTempPath(), "camera.jpg");
+            var file = Path.GetTempFileName();
             using (var bitmap = new SKBitmap(40, 30))
             using (var stream = File.Create(file))
             {
@@ -140,7 +141,7 @@ namespace MijnSportpaspoort.Tests.Screens
             AndroidHost.Dialog("Foto instellen");
 
             Assert.True(DI.Container.GetInstance<IUserService>().HasAvatar());
-            Assert.Empty(AndroidHost.TakeToasts());
+            Assert.DoesNotContain("ProfielSilhouet", AndroidHost.Screen());
         }
 
         [Fact]

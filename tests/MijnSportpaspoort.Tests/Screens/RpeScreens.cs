@@ -15,6 +15,7 @@ namespace MijnSportpaspoort.Tests.Screens
         {
             Login("speler@example.nl");
             AndroidHost.Tap("tvRpeScore");
+            Until(() => AndroidHost.Find("tvScore") != null);
             AndroidHost.Tap("tvScore");
             AndroidHost.Dialog("7 - Zeer zwaar");
             AndroidHost.Tap("btnSubmit");
@@ -23,6 +24,7 @@ namespace MijnSportpaspoort.Tests.Screens
             AndroidHost.Tap("btnSubmit");
 
             AndroidHost.Tap("tvRpeScore");
+            Until(() => AndroidHost.Toasts.Count > 0);
             Assert.Contains("U heeft voor vandaag al een EMI score gegeven.", AndroidHost.TakeToasts());
         }
 
@@ -76,10 +78,11 @@ namespace MijnSportpaspoort.Tests.Screens
             Login("speler@example.nl");
             Assert.NotEmpty(AndroidHost.Jobs);
             AndroidHost.RunJobs();
+            Until(() => AndroidHost.Notifications.Count > 0);
             Assert.Single(AndroidHost.Notifications);
 
             AndroidHost.Boot();
-            Assert.NotEmpty(AndroidHost.Jobs);
+            Until(() => AndroidHost.Jobs.Count > 0);
             AndroidHost.RunJobs();
             Assert.Single(AndroidHost.Notifications);
         }

@@ -1,3 +1,5 @@
+using System;
+using System.Threading;
 using Android.Host;
 using Android.Widget;
 using MijnSportpaspoort.Droid.Views;
@@ -19,6 +21,18 @@ namespace MijnSportpaspoort.Tests.Screens
             AndroidHost.Type("etUsername", email);
             AndroidHost.Type("etPassword", "welkom123");
             AndroidHost.Tap("btnLogin");
+        }
+
+        // For taps whose handler starts a task nobody awaits (the host can't see it running)
+        protected static void Until(Func<bool> done)
+        {
+            var end = DateTime.Now.AddSeconds(20);
+            while (!done())
+            {
+                Assert.True(DateTime.Now < end, "The screen did not change within 20 s");
+                Thread.Sleep(100);
+            }
+            AndroidHost.WaitIdle();
         }
 
         protected static string Text(string id)
