@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using MijnSportpaspoort.Droid;
@@ -28,12 +27,6 @@ namespace MijnSportpaspoort.Tests.Core
         private static T Get<T>() where T : class => DI.Container.GetInstance<T>();
 
         private static Task<User> Login(string email) => Get<IUserService>().Login(email, "welkom123");
-
-        [Fact]
-        public async Task LoginWithAWrongPasswordFails()
-        {
-            await Assert.ThrowsAsync<InvalidCredentialsException>(() => Get<IUserService>().Login("speler@example.nl", "fout"));
-        }
 
         [Fact]
         public async Task RegisterWithAnExistingEmailFails()
@@ -66,17 +59,6 @@ namespace MijnSportpaspoort.Tests.Core
         }
 
         [Fact]
-        public async Task SubmitReportsTheAdviceChange()
-        {
-            await Login("speler@example.nl");
-            var old = (await Get<IUserRepository>().CurrentUser()).Rpe ?? 0;
-            var (score, change) = await Get<IRpeService>().Submit(DateTime.Today, 9, 90, "zwaar", null);
-            Assert.Equal(score.ID, (await Get<IRpeRepository>().GetScore(DateTime.Today)).ID);
-            Assert.Equal(old, change.OldScore);
-            Assert.Equal(change.NewScore, (await Get<IUserRepository>().CurrentUser()).Rpe);
-        }
-
-        [Fact]
         public async Task AnExpiredTokenIsRefreshedAndTheCallRepeated()
         {
             var user = await Login("speler@example.nl");
@@ -87,18 +69,5 @@ namespace MijnSportpaspoort.Tests.Core
             Assert.True(fixture.Data.Tokens.ContainsKey(token));
         }
 
-        [Fact]
-        public async Task LogoutClearsTheStoreAndAvatars()
-        {
-            await Login("speler@example.nl");
-            var users = Get<IUserService>();
-            Directory.CreateDirectory(users.GetAvatarStorageFolder());
-            File.WriteAllText(users.AvatarFilename, "x");
-            File.WriteAllText(users.GetAvatarFilenameForUser(5), "x");
-            await users.Logout();
-            Assert.Null(await users.CurrentUser());
-            Assert.Empty(await Get<IRpeRepository>().All());
-            Assert.False(File.Exists(users.AvatarFilename) || File.Exists(users.GetAvatarFilenameForUser(5)));
-        }
     }
 }

@@ -1,8 +1,10 @@
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using Android.Host;
 using MijnSportpaspoort.Droid;
 using MijnSportpaspoort.Droid.Views;
+using MijnSportpaspoort.Interfaces.Repositories;
 using MijnSportpaspoort.Interfaces.Services;
 using SkiaSharp;
 using Xunit;
@@ -113,7 +115,7 @@ namespace MijnSportpaspoort.Tests.Screens
         }
 
         [Fact]
-        public void AcceptConditions()
+        public async Task AcceptConditions()
         {
             Login("nieuw@example.nl");
             Assert.Equal("Voorwaarden accepteren", AndroidHost.Dialogs.Single().Title);
@@ -122,7 +124,7 @@ namespace MijnSportpaspoort.Tests.Screens
             Assert.Contains(Api.Client.PrivacyURL, AndroidHost.OpenedUrls);
             AndroidHost.Dialog("Akkoord");
             Assert.Empty(AndroidHost.Dialogs);
-            Assert.True(DI.Container.GetInstance<IUserService>().CurrentUser().Result.Conditions);
+            Assert.True((await DI.Container.GetInstance<IUserService>().CurrentUser()).Conditions);
         }
 
         [Fact]
@@ -142,17 +144,28 @@ namespace MijnSportpaspoort.Tests.Screens
 
             Assert.True(DI.Container.GetInstance<IUserService>().HasAvatar());
             Assert.DoesNotContain("ProfielSilhouet", AndroidHost.Screen());
+
+            AndroidHost.Tap("ciProfilePicture");
+            AndroidHost.Dialog("Uitloggen");
+            AndroidHost.Dialog("OK");
+            Login("speler@example.nl");
+            Assert.True(DI.Container.GetInstance<IUserService>().HasAvatar());
         }
 
         [Fact]
-        public void LogOut()
+        public async Task LogOut()
         {
             Login("speler@example.nl");
+            var users = DI.Container.GetInstance<IUserService>();
+            Directory.CreateDirectory(users.GetAvatarStorageFolder());
+            File.WriteAllText(users.GetAvatarFilenameForUser(5), "x");
             AndroidHost.Tap("ciProfilePicture");
             AndroidHost.Dialog("Uitloggen");
             AndroidHost.Dialog("OK");
             Assert.IsType<LoginView>(AndroidHost.TopActivity);
-            Assert.Null(DI.Container.GetInstance<IUserService>().CurrentUser().Result);
+            Assert.Null(await users.CurrentUser());
+            Assert.Empty(await DI.Container.GetInstance<IRpeRepository>().All());
+            Assert.False(File.Exists(users.GetAvatarFilenameForUser(5)));
         }
     }
 }

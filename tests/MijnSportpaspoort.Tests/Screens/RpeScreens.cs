@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Android.Host;
 using Xunit;
 
@@ -22,6 +23,8 @@ namespace MijnSportpaspoort.Tests.Screens
             Assert.Contains("Aantal minuten niet ingevuld", AndroidHost.TakeToasts());
             AndroidHost.Type("etMinutes", "60");
             AndroidHost.Tap("btnSubmit");
+            Assert.Equal("Advies", AndroidHost.Dialogs.Single().Title);
+            AndroidHost.Dialog("OK");
 
             AndroidHost.Tap("tvRpeScore");
             Until(() => AndroidHost.Toasts.Count > 0);
@@ -66,7 +69,7 @@ namespace MijnSportpaspoort.Tests.Screens
         public void TrainerSeesLastMatchAndPlayerScores()
         {
             Login("trainer@example.nl");
-            Assert.NotNull(AndroidHost.Find("playerRpeRecyclerView"));
+            Assert.Contains("WEEK ", AndroidHost.Screen());
             AndroidHost.Item("playerRpeRecyclerView", 0);
             Assert.Equal("Sam Speler", Text("tvName"));
             Assert.Contains(DateTime.Today.AddDays(-1).ToString("dd MMMM yyyy"), AndroidHost.Screen());
