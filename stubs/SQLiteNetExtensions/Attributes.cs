@@ -7,11 +7,9 @@ namespace SQLiteNetExtensions.Attributes
     [Flags]
     public enum CascadeOperation
     {
-        None = 0,
-        CascadeRead = 1 << 1,
         CascadeInsert = 1 << 2,
-        CascadeDelete = 1 << 3,
-        All = CascadeRead | CascadeInsert | CascadeDelete,
+        // the stand-in carries out only the insert cascade; reading is never recursive
+        All = CascadeInsert,
     }
 
     public abstract class RelationshipAttribute : IgnoreAttribute

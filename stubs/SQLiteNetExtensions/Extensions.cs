@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Linq.Expressions;
 using System.Reflection;
 using System.Threading.Tasks;
 using SQLite;
@@ -13,18 +12,17 @@ namespace SQLiteNetExtensionsAsync.Extensions
 {
     public static class ReadOperations
     {
-        public static async Task<List<T>> GetAllWithChildrenAsync<T>(this SQLiteAsyncConnection conn, Expression<Func<T, bool>> filter = null, bool recursive = false) where T : new()
+        public static async Task<List<T>> GetAllWithChildrenAsync<T>(this SQLiteAsyncConnection conn) where T : new()
         {
-            var query = conn.Table<T>();
-            var list = await (filter == null ? query : query.Where(filter)).ToListAsync();
+            var list = await conn.Table<T>().ToListAsync();
             foreach (var element in list)
             {
-                await conn.GetChildrenAsync(element, recursive);
+                await conn.GetChildrenAsync(element);
             }
             return list;
         }
 
-        public static async Task GetChildrenAsync<T>(this SQLiteAsyncConnection conn, T element, bool recursive = false)
+        public static async Task GetChildrenAsync<T>(this SQLiteAsyncConnection conn, T element)
         {
             foreach (var relation in Relation.Of(element.GetType()))
             {
@@ -34,27 +32,17 @@ namespace SQLiteNetExtensionsAsync.Extensions
                     continue;
                 }
                 var mapping = await conn.GetMappingAsync(relation.ChildType);
-                List<object> children;
                 if (relation.IsOneToOne)
                 {
-                    var child = await conn.FindAsync(key.GetValue(element), mapping);
-                    children = child == null ? new List<object>() : new List<object> { child };
-                    relation.Property.SetValue(element, child);
+                    relation.Property.SetValue(element, await conn.FindAsync(key.GetValue(element), mapping));
                 }
                 else
                 {
                     var parentKey = (await conn.GetMappingAsync(element.GetType())).PK.GetValue(element);
-                    children = await conn.QueryAsync(mapping, $"select * from \"{mapping.TableName}\" where \"{mapping.FindColumnWithPropertyName(key.Name).Name}\" = ?", parentKey);
+                    var children = await conn.QueryAsync(mapping, $"select * from \"{mapping.TableName}\" where \"{mapping.FindColumnWithPropertyName(key.Name).Name}\" = ?", parentKey);
                     var list = (IList)Activator.CreateInstance(relation.Property.PropertyType);
                     children.ForEach(c => list.Add(c));
                     relation.Property.SetValue(element, list);
-                }
-                if (recursive && relation.Cascades(CascadeOperation.CascadeRead))
-                {
-                    foreach (var child in children)
-                    {
-                        await conn.GetChildrenAsync(child, true);
-                    }
                 }
             }
         }

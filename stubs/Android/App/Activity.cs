@@ -33,10 +33,8 @@ namespace Android.App
     public class Activity : ContextWrapper
     {
         internal readonly FrameLayout Content;
-        internal object Requester;
-        internal int RequestCode = -1;
-        internal Result ResultCode;
-        internal Intent ResultData;
+        internal Android.Support.V4.App.Fragment Requester;
+        internal int RequestCode;
 
         public Activity()
         {
@@ -47,19 +45,12 @@ namespace Android.App
         public Window Window { get; } = new Window();
         public View CurrentFocus { get; internal set; }
         public LayoutInflater LayoutInflater => LayoutInflater.From(this);
-        public Application Application => (Application)Application.Context;
 
         protected virtual void OnCreate(Bundle savedInstanceState)
         {
         }
 
         internal void Create() => OnCreate(null);
-
-        protected virtual void OnActivityResult(int requestCode, Result resultCode, Intent data)
-        {
-        }
-
-        internal void DeliverResult(int requestCode, Result resultCode, Intent data) => OnActivityResult(requestCode, resultCode, data);
 
         public void SetContentView(int layoutResID)
         {
@@ -76,16 +67,6 @@ namespace Android.App
         public T FindViewById<T>(int id) where T : View => Content.FindViewById<T>(id);
 
         public void RunOnUiThread(Action action) => AndroidHost.RunOnUiThread(action);
-
-        public override void StartActivity(Intent intent) => AndroidHost.StartActivity(intent, this, -1);
-
-        public void StartActivityForResult(Intent intent, int requestCode) => AndroidHost.StartActivity(intent, this, requestCode);
-
-        public void SetResult(Result resultCode, Intent data = null)
-        {
-            ResultCode = resultCode;
-            ResultData = data;
-        }
 
         public void Finish() => AndroidHost.Finish(this);
 

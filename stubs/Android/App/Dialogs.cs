@@ -20,7 +20,7 @@ namespace Android.App
         public int Which { get; }
     }
 
-    public class Dialog : Java.Lang.Object, IDialogInterface
+    public class Dialog : Java.Lang.Object
     {
         internal readonly DialogInfo Info = new DialogInfo();
         internal readonly List<(string Text, int Which, EventHandler<DialogClickEventArgs> Handler)> Choices = new List<(string, int, EventHandler<DialogClickEventArgs>)>();
@@ -34,15 +34,9 @@ namespace Android.App
 
         public Context Context { get; }
 
-        public void SetTitle(string title) => Info.Title = title;
-
-        public void SetCancelable(bool flag) => Cancelable = flag;
-
         public void Show() => AndroidHost.ShowDialog(this);
 
         public void Dismiss() => AndroidHost.OpenDialogs.Remove(this);
-
-        public void Cancel() => Dismiss();
 
         internal void Press(string text)
         {
@@ -67,10 +61,6 @@ namespace Android.App
         public class Builder : AlertBuilder<Builder, AlertDialog>
         {
             public Builder(Context context) : base(context, c => new AlertDialog(c))
-            {
-            }
-
-            public Builder(Context context, int themeResId) : this(context)
             {
             }
         }
@@ -209,7 +199,7 @@ namespace Android.Host
             return (TBuilder)this;
         }
 
-        public TBuilder SetAdapter(IListAdapter adapter, EventHandler<DialogClickEventArgs> handler)
+        public TBuilder SetAdapter(BaseAdapter adapter, EventHandler<DialogClickEventArgs> handler)
         {
             for (int i = 0; i < adapter.Count; i++)
             {

@@ -35,13 +35,6 @@ namespace Android.App.Job
     public class JobParameters
     {
         internal bool Finished;
-
-        internal JobParameters(int jobId)
-        {
-            JobId = jobId;
-        }
-
-        public int JobId { get; }
     }
 
     public class JobInfo
@@ -51,7 +44,6 @@ namespace Android.App.Job
         public int Id { get; private set; }
         public ComponentName Service { get; private set; }
         public long MinLatencyMillis { get; private set; }
-        public long MaxExecutionDelayMillis { get; private set; }
 
         public override string ToString()
         {
@@ -74,11 +66,7 @@ namespace Android.App.Job
                 return this;
             }
 
-            public Builder SetOverrideDeadline(long maxExecutionDelayMillis)
-            {
-                info.MaxExecutionDelayMillis = maxExecutionDelayMillis;
-                return this;
-            }
+            public Builder SetOverrideDeadline(long maxExecutionDelayMillis) => this;
 
             public JobInfo Build()
             {

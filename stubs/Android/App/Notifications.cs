@@ -1,6 +1,5 @@
 // Stand-in for Android.App notifications, pending intents and alarms: recorded by the host.
 using System;
-using System.Collections.Generic;
 using Android.Content;
 using Android.Host;
 
@@ -50,16 +49,14 @@ namespace Android.App
 
     public class PendingIntent
     {
-        internal Intent Intent;
-
         public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags)
         {
-            return new PendingIntent { Intent = intent };
+            return new PendingIntent();
         }
 
         public static PendingIntent GetService(Context context, int requestCode, Intent intent, PendingIntentFlags flags)
         {
-            return new PendingIntent { Intent = intent };
+            return new PendingIntent();
         }
     }
 
@@ -70,21 +67,16 @@ namespace Android.App
 
     public class AlarmManager
     {
-        internal readonly List<(long Time, PendingIntent Operation)> Alarms = new List<(long, PendingIntent)>();
-
         public void Set(AlarmType type, long triggerAtMillis, PendingIntent operation)
         {
-            Alarms.Add((triggerAtMillis, operation));
         }
 
         public void SetExact(AlarmType type, long triggerAtMillis, PendingIntent operation)
         {
-            Alarms.Add((triggerAtMillis, operation));
         }
 
         public void SetExactAndAllowWhileIdle(AlarmType type, long triggerAtMillis, PendingIntent operation)
         {
-            Alarms.Add((triggerAtMillis, operation));
         }
     }
 }

@@ -13,8 +13,6 @@ namespace Android.App
     [Flags]
     public enum StartCommandFlags
     {
-        Redelivery = 1,
-        Retry = 2
     }
 
     [AttributeUsage(AttributeTargets.Class)]
@@ -40,12 +38,6 @@ namespace Android.App
     public abstract class IntentService : Service
     {
         protected abstract void OnHandleIntent(Intent intent);
-
-        public override StartCommandResult OnStartCommand(Intent intent, StartCommandFlags flags, int startId)
-        {
-            OnHandleIntent(intent);
-            return StartCommandResult.NotSticky;
-        }
 
         public override IBinder OnBind(Intent intent)
         {

@@ -5,7 +5,6 @@ using Android.Content.PM;
 using Android.Content.Res;
 using Android.Graphics.Drawables;
 using Android.Host;
-using Android.Runtime;
 using Android.Views.InputMethods;
 
 namespace Android.Content
@@ -16,14 +15,6 @@ namespace Android.Content
         public const string NotificationService = "notification";
         public const string AlarmService = "alarm";
         public const string JobSchedulerService = "jobscheduler";
-
-        protected Context()
-        {
-        }
-
-        protected Context(IntPtr handle, JniHandleOwnership transfer)
-        {
-        }
 
         public Resources Resources => Resources.Instance;
         public string PackageName => "nl.example.sportpaspoort";
@@ -36,7 +27,7 @@ namespace Android.Content
 
         public Drawable GetDrawable(int id) => Resources.GetDrawable(id);
 
-        public virtual void StartActivity(Intent intent)
+        public void StartActivity(Intent intent)
         {
             AndroidHost.StartActivity(intent, null, 0);
         }
@@ -49,21 +40,11 @@ namespace Android.Content
 
     public class ContextWrapper : Context
     {
-        public ContextWrapper()
-        {
-        }
-
-        protected ContextWrapper(IntPtr handle, JniHandleOwnership transfer)
-        {
-        }
     }
 
     [Flags]
     public enum ActivityFlags
     {
-        ClearTask = 0x8000,
-        ClearTop = 0x4000000,
-        NewTask = 0x10000000,
         SingleTop = 0x20000000
     }
 
@@ -95,9 +76,8 @@ namespace Android.Content
             Component = type;
         }
 
-        public string Action { get; set; }
-        public Android.Net.Uri Data { get; set; }
-        public ActivityFlags Flags { get; set; }
+        public string Action { get; }
+        public Android.Net.Uri Data { get; }
 
         public Intent SetClass(Context packageContext, Type type)
         {
@@ -105,17 +85,7 @@ namespace Android.Content
             return this;
         }
 
-        public Intent SetFlags(ActivityFlags flags)
-        {
-            Flags = flags;
-            return this;
-        }
-
-        public Intent AddFlags(ActivityFlags flags)
-        {
-            Flags |= flags;
-            return this;
-        }
+        public Intent SetFlags(ActivityFlags flags) => this;
 
         public Intent PutExtra(string name, string value) => Put(name, value);
         public Intent PutExtra(string name, int value) => Put(name, value);
@@ -129,7 +99,6 @@ namespace Android.Content
         }
 
         public bool HasExtra(string name) => Extras.ContainsKey(name);
-        public string GetStringExtra(string name) => Extras.TryGetValue(name, out var v) ? v as string : null;
         public int GetIntExtra(string name, int defaultValue) => Extras.TryGetValue(name, out var v) && v is int i ? i : defaultValue;
         public bool GetBooleanExtra(string name, bool defaultValue) => Extras.TryGetValue(name, out var v) && v is bool b ? b : defaultValue;
 
@@ -137,11 +106,6 @@ namespace Android.Content
         {
             return Action == Android.Provider.MediaStore.ActionImageCapture && AndroidHost.CameraPicture == null ? null : new ComponentName(null, Component?.FullName ?? Action);
         }
-    }
-
-    public interface IDialogInterface
-    {
-        void Dismiss();
     }
 }
 

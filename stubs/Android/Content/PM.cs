@@ -3,13 +3,11 @@ namespace Android.Content.PM
 {
     public enum Permission
     {
-        Denied = -1,
         Granted = 0
     }
 
     public enum ScreenOrientation
     {
-        Unspecified = -1,
         Portrait = 1
     }
 }

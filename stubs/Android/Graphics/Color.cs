@@ -11,10 +11,10 @@ namespace Android.Graphics
             B = (byte)argb;
         }
 
-        public byte A { get; set; }
-        public byte R { get; set; }
-        public byte G { get; set; }
-        public byte B { get; set; }
+        public byte A { get; }
+        public byte R { get; }
+        public byte G { get; }
+        public byte B { get; }
 
         public int ToArgb() => (A << 24) | (R << 16) | (G << 8) | B;
 
@@ -50,8 +50,6 @@ namespace Android.Graphics
     {
         public enum Mode
         {
-            SrcIn,
-            SrcAtop,
             Multiply
         }
     }
@@ -74,10 +72,7 @@ namespace Android.Graphics.Drawables
     {
         public ColorDrawable(Color color)
         {
-            Color = color;
             Name = color.ToString();
         }
-
-        public Color Color { get; set; }
     }
 }

@@ -18,9 +18,9 @@ namespace Android.Host
 
     public static partial class AndroidHost
     {
-        static NotificationManager notificationManager = new NotificationManager();
-        static JobScheduler jobScheduler = new JobScheduler();
-        static AlarmManager alarmManager = new AlarmManager();
+        static readonly NotificationManager notificationManager = new NotificationManager();
+        static readonly JobScheduler jobScheduler = new JobScheduler();
+        static readonly AlarmManager alarmManager = new AlarmManager();
 
         public static List<NotificationInfo> Notifications { get; } = new List<NotificationInfo>();
 
@@ -43,7 +43,6 @@ namespace Android.Host
         {
             Notifications.Clear();
             Jobs.Clear();
-            alarmManager = new AlarmManager();
         }
 
         public static void RunJobs()
@@ -51,7 +50,7 @@ namespace Android.Host
             foreach (var job in Jobs.ToList())
             {
                 var type = AppTypes().First(t => typeof(JobService).IsAssignableFrom(t) && Java.Lang.Class.FromType(t).Name == job.Service.ClassName);
-                var parameters = new JobParameters(job.Id);
+                var parameters = new JobParameters();
                 var running = Run(() => ((JobService)Activator.CreateInstance(type)).OnStartJob(parameters));
                 if (!running || parameters.Finished)
                 {

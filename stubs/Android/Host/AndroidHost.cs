@@ -199,7 +199,7 @@ namespace Android.Host
 
         public static void Start(Type activityType) => Run(() => StartActivity(new Intent(Application.Context, activityType), null, -1));
 
-        internal static void StartActivity(Intent intent, object requester, int requestCode)
+        internal static void StartActivity(Intent intent, Fragment requester, int requestCode)
         {
             if (intent.Action == Intent.ActionView)
             {
@@ -209,16 +209,12 @@ namespace Android.Host
             if (intent.Action == MediaStore.ActionImageCapture)
             {
                 System.IO.File.Copy(CameraPicture, ((Android.Net.Uri)intent.Extras[MediaStore.ExtraOutput]).Path, true);
-                Post(() => Deliver(requester, requestCode, Result.Ok, null), 0);
+                Post(() => requester.OnActivityResult(requestCode, (int)Result.Ok, null), 0);
                 return;
             }
             var type = intent.Component ?? throw new InvalidOperationException("No activity answers intent " + intent.Action);
             Post(() =>
             {
-                if (intent.Flags.HasFlag(ActivityFlags.ClearTask))
-                {
-                    activities.ToList().ForEach(Finish);
-                }
                 var from = TopActivity;
                 if (from != null && from.GetType().GetCustomAttribute<ActivityAttribute>()?.NoHistory == true)
                 {
@@ -226,7 +222,7 @@ namespace Android.Host
                 }
                 var activity = (Activity)Activator.CreateInstance(type);
                 activity.Intent = intent;
-                activity.Requester = requestCode >= 0 ? requester : null;
+                activity.Requester = requester;
                 activity.RequestCode = requestCode;
                 activities.Add(activity);
                 activity.Create();
@@ -242,19 +238,7 @@ namespace Android.Host
             OpenDialogs.RemoveAll(d => d.Context == activity);
             if (activity.Requester != null)
             {
-                Post(() => Deliver(activity.Requester, activity.RequestCode, activity.ResultCode, activity.ResultData), 0);
-            }
-        }
-
-        static void Deliver(object requester, int requestCode, Result resultCode, Intent data)
-        {
-            if (requester is Fragment fragment)
-            {
-                fragment.OnActivityResult(requestCode, (int)resultCode, data);
-            }
-            else
-            {
-                ((Activity)requester).DeliverResult(requestCode, resultCode, data);
+                Post(() => activity.Requester.OnActivityResult(activity.RequestCode, (int)Result.Canceled, null), 0);
             }
         }
 
@@ -334,7 +318,7 @@ namespace Android.Host
             }
             else if (dialog.Cancelable)
             {
-                dialog.Cancel();
+                dialog.Dismiss();
             }
         });
 

@@ -13,7 +13,6 @@ namespace Android.Host
         internal class Entry
         {
             public Assembly Assembly;
-            public string Kind;
             public string Name;
         }
 
@@ -27,7 +26,7 @@ namespace Android.Host
             {
                 foreach (var field in kind.GetFields(BindingFlags.Public | BindingFlags.Static).Where(f => f.FieldType == typeof(int)))
                 {
-                    entries[(int)field.GetValue(null)] = new Entry { Assembly = assembly, Kind = kind.Name, Name = field.Name };
+                    entries[(int)field.GetValue(null)] = new Entry { Assembly = assembly, Name = field.Name };
                 }
             }
         }
@@ -55,10 +54,10 @@ namespace Android.Host
 
         internal static string Name(int id) => Find(id)?.Name;
 
-        internal static int Id(Assembly assembly, string kind, string name)
+        internal static int Id(Assembly assembly, string name)
         {
-            var field = assembly.GetType(assembly.GetName().Name + ".Resource+" + kind)?.GetField(name);
-            return field != null ? (int)field.GetValue(null) : throw new InvalidOperationException($"{assembly.GetName().Name}: no Resource.{kind}.{name}");
+            var field = assembly.GetType(assembly.GetName().Name + ".Resource+Id")?.GetField(name);
+            return field != null ? (int)field.GetValue(null) : throw new InvalidOperationException($"{assembly.GetName().Name}: no Resource.Id.{name}");
         }
 
         internal static XDocument Xml(Assembly assembly, string suffix)
@@ -87,19 +86,11 @@ namespace Android.Host
         internal static int Color(int id)
         {
             var entry = Need(id);
-            return entry.Assembly == typeof(ResourceTable).Assembly ? 0 : Color(entry.Assembly, Value(entry.Assembly, "colors", entry.Name));
-        }
-
-        internal static int Color(Assembly assembly, string value)
-        {
-            if (value.StartsWith("@android:color/"))
+            if (entry.Assembly == typeof(ResourceTable).Assembly)
             {
                 return 0;
             }
-            if (value.StartsWith("@color/"))
-            {
-                return Color(assembly, Value(assembly, "colors", value.Substring(7)));
-            }
+            var value = Value(entry.Assembly, "colors", entry.Name);
             var argb = Convert.ToUInt32(value.Substring(1), 16);
             return unchecked((int)(value.Length == 7 ? argb | 0xFF000000 : argb));
         }
@@ -107,17 +98,12 @@ namespace Android.Host
         internal static float Dimension(int id)
         {
             var entry = Need(id);
-            return Dimension(entry.Assembly, Value(entry.Assembly, "dimens", entry.Name));
+            return Dimension(Value(entry.Assembly, "dimens", entry.Name));
         }
 
-        internal static float Dimension(Assembly assembly, string value)
+        internal static float Dimension(string value)
         {
-            if (value.StartsWith("@dimen/"))
-            {
-                return Dimension(assembly, Value(assembly, "dimens", value.Substring(7)));
-            }
-            var number = float.Parse(value.TrimEnd('d', 'i', 'p', 's', 'x'), CultureInfo.InvariantCulture);
-            return value.EndsWith("px") ? number : number * Android.Content.Res.Resources.Instance.DisplayMetrics.Density;
+            return float.Parse(value.TrimEnd('d', 'p'), CultureInfo.InvariantCulture) * Android.Content.Res.Resources.Instance.DisplayMetrics.Density;
         }
     }
 }

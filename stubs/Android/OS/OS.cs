@@ -9,7 +9,6 @@ namespace Android.OS
     {
         Lollipop = 21,
         M = 23,
-        O = 26,
         P = 28
     }
 

@@ -1,5 +1,4 @@
 // Stand-in for the Xamarin support libraries (AppCompat, ContextCompat, RecyclerView) and Refractored.Controls.CircleImageView.
-using System;
 using Android.Content;
 using Android.Content.Res;
 using Android.Host;
@@ -54,39 +53,27 @@ namespace Android.Support.V7.Widget
     public class RecyclerView : ViewGroup
     {
         Adapter adapter;
-        LayoutManager layout;
 
         public RecyclerView(Context context, IAttributeSet attrs = null, int defStyleAttr = 0) : base(context, attrs, defStyleAttr)
         {
         }
 
-        public Adapter GetAdapter() => adapter;
-
         public void SetAdapter(Adapter adapter)
         {
-            if (this.adapter != null)
-            {
-                this.adapter.Changed -= Build;
-            }
             this.adapter = adapter;
-            if (adapter != null)
-            {
-                adapter.Changed += Build;
-            }
             Build();
         }
 
-        public LayoutManager GetLayoutManager() => layout;
-
-        public void SetLayoutManager(LayoutManager layout) => this.layout = layout;
+        public void SetLayoutManager(LayoutManager layout)
+        {
+        }
 
         void Build()
         {
             RemoveAllViews();
             for (int i = 0; i < (adapter?.ItemCount ?? 0); i++)
             {
-                var holder = adapter.OnCreateViewHolder(this, adapter.GetItemViewType(i));
-                holder.AdapterPosition = i;
+                var holder = adapter.OnCreateViewHolder(this, 0);
                 adapter.OnBindViewHolder(holder, i);
                 AddView(holder.ItemView);
             }
@@ -94,17 +81,11 @@ namespace Android.Support.V7.Widget
 
         public abstract class Adapter : Java.Lang.Object
         {
-            internal event System.Action Changed;
-
             public abstract int ItemCount { get; }
-
-            public virtual int GetItemViewType(int position) => 0;
 
             public abstract ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType);
 
             public abstract void OnBindViewHolder(ViewHolder holder, int position);
-
-            public void NotifyDataSetChanged() => Changed?.Invoke();
         }
 
         public abstract class ViewHolder : Java.Lang.Object
@@ -115,7 +96,6 @@ namespace Android.Support.V7.Widget
             }
 
             public View ItemView { get; }
-            public int AdapterPosition { get; internal set; }
         }
 
         public abstract class LayoutManager : Java.Lang.Object
@@ -134,10 +114,7 @@ namespace Android.Support.V7.Widget
     {
         public GridLayoutManager(Context context, int spanCount) : base(context)
         {
-            SpanCount = spanCount;
         }
-
-        public int SpanCount { get; set; }
     }
 }
 

@@ -19,7 +19,6 @@ namespace Android.Support.V4.App
         public Context Context => Activity;
         public View View { get; internal set; }
         public Resources Resources => Activity.Resources;
-        public FragmentManager FragmentManager { get; internal set; }
 
         public virtual void OnCreate(Bundle savedInstanceState)
         {
@@ -53,7 +52,6 @@ namespace Android.Support.V4.App
         public void Show(FragmentManager manager, string tag)
         {
             Activity = manager.Owner;
-            FragmentManager = manager;
             OnCreate(null);
             Dialog = OnCreateDialog(null);
             Dialog.Show();
@@ -70,50 +68,27 @@ namespace Android.Support.V4.App
         }
 
         public FragmentManager SupportFragmentManager { get; }
-
-        public override void OnBackPressed()
-        {
-            if (SupportFragmentManager.BackStackEntryCount > 0)
-            {
-                SupportFragmentManager.PopBackStack();
-                return;
-            }
-            base.OnBackPressed();
-        }
     }
 
     public class FragmentManager : Java.Lang.Object
     {
         internal readonly FragmentActivity Owner;
         internal readonly List<Fragment> Added = new List<Fragment>();
-        readonly Stack<FragmentTransaction> backStack = new Stack<FragmentTransaction>();
 
         internal FragmentManager(FragmentActivity owner)
         {
             Owner = owner;
         }
 
-        public int BackStackEntryCount => backStack.Count;
-
-        public IList<Fragment> Fragments => Added.ToList();
-
         public FragmentTransaction BeginTransaction() => new FragmentTransaction(this);
 
-        public void PopBackStack() => AndroidHost.Post(() => backStack.Pop().Revert(), 0);
-
-        internal void Push(FragmentTransaction transaction) => backStack.Push(transaction);
-
-        internal void Attach(int containerId, Fragment fragment, bool create)
+        internal void Attach(int containerId, Fragment fragment)
         {
             var container = Owner.FindViewById<ViewGroup>(containerId) ?? throw new System.InvalidOperationException($"No view found for id {containerId:x} for {fragment.GetType().Name}");
             fragment.Activity = Owner;
-            fragment.FragmentManager = this;
             fragment.ContainerId = containerId;
             Added.Add(fragment);
-            if (create)
-            {
-                fragment.OnCreate(null);
-            }
+            fragment.OnCreate(null);
             fragment.View = fragment.OnCreateView(Owner.LayoutInflater, container, null);
             if (fragment.View != null)
             {
@@ -133,8 +108,6 @@ namespace Android.Support.V4.App
     {
         readonly FragmentManager manager;
         readonly List<(int Container, Fragment Fragment)> replaces = new List<(int, Fragment)>();
-        readonly List<Fragment> removed = new List<Fragment>();
-        bool addToBackStack;
 
         internal FragmentTransaction(FragmentManager manager)
         {
@@ -144,12 +117,6 @@ namespace Android.Support.V4.App
         public FragmentTransaction Replace(int containerViewId, Fragment fragment)
         {
             replaces.Add((containerViewId, fragment));
-            return this;
-        }
-
-        public FragmentTransaction AddToBackStack(string name)
-        {
-            addToBackStack = true;
             return this;
         }
 
@@ -166,20 +133,9 @@ namespace Android.Support.V4.App
                 foreach (var old in manager.Added.Where(f => f.ContainerId == container).ToList())
                 {
                     manager.Detach(old);
-                    removed.Add(old);
                 }
-                manager.Attach(container, fragment, true);
+                manager.Attach(container, fragment);
             }
-            if (addToBackStack)
-            {
-                manager.Push(this);
-            }
-        }
-
-        internal void Revert()
-        {
-            replaces.ForEach(r => manager.Detach(r.Fragment));
-            removed.ForEach(f => manager.Attach(f.ContainerId, f, false));
         }
     }
 }

@@ -9,11 +9,7 @@ namespace Android.Support.V4.App
     {
         public const int PriorityDefault = 0;
 
-        public abstract class Style
-        {
-        }
-
-        public class BigTextStyle : Style
+        public class BigTextStyle
         {
             public BigTextStyle SetBigContentTitle(string title) => this;
         }
@@ -26,7 +22,7 @@ namespace Android.Support.V4.App
             {
             }
 
-            public Builder SetStyle(Style style) => this;
+            public Builder SetStyle(BigTextStyle style) => this;
 
             public Builder SetPriority(int pri) => this;
 

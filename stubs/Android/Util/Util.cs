@@ -7,7 +7,6 @@ namespace Android.Util
 
     public enum ComplexUnitType
     {
-        Px = 0,
         Dip = 1,
         Sp = 2
     }
@@ -19,16 +18,15 @@ namespace Android.Util
 
     public class DisplayMetrics : Java.Lang.Object
     {
-        public DisplayMetricsDensity DensityDpi { get; set; } = DisplayMetricsDensity.Medium;
+        public DisplayMetricsDensity DensityDpi { get; } = DisplayMetricsDensity.Medium;
         public float Density => (int)DensityDpi / 160f;
-        public float ScaledDensity => Density;
     }
 
     public class TypedValue : Java.Lang.Object
     {
         public static float ApplyDimension(ComplexUnitType unit, float value, DisplayMetrics metrics)
         {
-            return unit == ComplexUnitType.Dip ? value * metrics.Density : unit == ComplexUnitType.Sp ? value * metrics.ScaledDensity : value;
+            return value * metrics.Density;
         }
     }
 }

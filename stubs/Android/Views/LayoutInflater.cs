@@ -5,8 +5,6 @@ using System.Linq;
 using System.Reflection;
 using System.Xml.Linq;
 using Android.Content;
-using Android.Graphics;
-using Android.Graphics.Drawables;
 using Android.Host;
 using Android.Util;
 using Android.Widget;
@@ -49,22 +47,14 @@ namespace Android.Views
 
             if (A("id") is string id)
             {
-                view.Id = ResourceTable.Id(assembly, "Id", id.Substring(id.IndexOf('/') + 1));
+                view.Id = ResourceTable.Id(assembly, id.Substring(id.IndexOf('/') + 1));
             }
             if (view is TextView textView)
             {
                 textView.Text = A("text");
                 textView.Hint = A("hint");
             }
-            view.Visibility = A("visibility") == "gone" ? ViewStates.Gone : A("visibility") == "invisible" ? ViewStates.Invisible : ViewStates.Visible;
-            if (A("background") is string background)
-            {
-                view.Background = background.StartsWith("@drawable/") ? new Drawable { Name = background.Substring(10) } : new ColorDrawable(new Color(ResourceTable.Color(assembly, background)));
-            }
-            if (view is ImageView imageView && A("src") is string src)
-            {
-                imageView.SetImage(src.Substring(src.IndexOf('/') + 1));
-            }
+            view.Visibility = A("visibility") == "gone" ? ViewStates.Gone : ViewStates.Visible;
             if (view is GridView gridView && int.TryParse(A("numColumns"), out var columns))
             {
                 gridView.NumColumns = columns;
@@ -92,7 +82,7 @@ namespace Android.Views
 
         static int Size(Assembly assembly, string value)
         {
-            return value == "match_parent" || value == "fill_parent" ? -1 : value == null || value == "wrap_content" ? -2 : (int)ResourceTable.Dimension(assembly, value);
+            return value == "match_parent" ? -1 : value == "wrap_content" ? -2 : (int)ResourceTable.Dimension(value);
         }
 
         static Type ViewType(string name)

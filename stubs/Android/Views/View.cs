@@ -14,18 +14,14 @@ namespace Android.Views
     public enum ViewStates
     {
         Visible = 0,
-        Invisible = 4,
         Gone = 8
     }
 
     [Flags]
     public enum GravityFlags
     {
-        NoGravity = 0,
         CenterHorizontal = 1,
-        Left = 3,
         Right = 5,
-        CenterVertical = 16,
         Center = 17,
         Top = 48,
         Bottom = 80
@@ -33,23 +29,18 @@ namespace Android.Views
 
     public enum FocusSearchDirection
     {
-        Left = 17,
-        Up = 33,
-        Right = 66,
-        Down = 130
+        Right = 66
     }
 
     [Flags]
     public enum SoftInput
     {
-        StateHidden = 2,
-        AdjustResize = 16
+        StateHidden = 2
     }
 
     [Flags]
     public enum WindowManagerFlags
     {
-        NotTouchable = 16
     }
 
     public class Window : Java.Lang.Object
@@ -84,7 +75,6 @@ namespace Android.Views
         public ViewGroup.LayoutParams LayoutParameters { get; set; }
         public int Width => Math.Max(0, LayoutParameters?.Width ?? 0);
         public int Height => Math.Max(0, LayoutParameters?.Height ?? 0);
-        public int MeasuredWidth => Width;
         public int MeasuredHeight => Height;
         public IBinder WindowToken => Token;
 
@@ -146,13 +136,9 @@ namespace Android.Views
 
         public View GetChildAt(int index) => index < Children.Count ? Children[index] : null;
 
-        public void AddView(View child) => AddView(child, -1);
+        public void AddView(View child) => AddView(child, child.LayoutParameters ?? GenerateLayoutParams(-2, -2));
 
-        public void AddView(View child, int index) => AddView(child, index, child.LayoutParameters ?? GenerateLayoutParams(-2, -2));
-
-        public void AddView(View child, LayoutParams @params) => AddView(child, -1, @params);
-
-        public void AddView(View child, int index, LayoutParams @params)
+        public void AddView(View child, LayoutParams @params)
         {
             if (child.ParentGroup != null)
             {
@@ -160,7 +146,7 @@ namespace Android.Views
             }
             child.LayoutParameters = @params;
             child.ParentGroup = this;
-            Children.Insert(index < 0 ? Children.Count : index, child);
+            Children.Add(child);
         }
 
         public void RemoveView(View view)
@@ -222,8 +208,7 @@ namespace Android.Views.InputMethods
 {
     public enum HideSoftInputFlags
     {
-        None = 0,
-        ImplicitOnly = 1
+        None = 0
     }
 
     public class InputMethodManager : Java.Lang.Object

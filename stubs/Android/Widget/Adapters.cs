@@ -6,18 +6,7 @@ using Android.Views;
 
 namespace Android.Widget
 {
-    public interface IListAdapter
-    {
-        int Count { get; }
-
-        Java.Lang.Object GetItem(int position);
-
-        long GetItemId(int position);
-
-        View GetView(int position, View convertView, ViewGroup parent);
-    }
-
-    public abstract class BaseAdapter : Java.Lang.Object, IListAdapter
+    public abstract class BaseAdapter : Java.Lang.Object
     {
         internal event Action Changed;
 
@@ -47,24 +36,18 @@ namespace Android.Widget
 
         public class ItemClickEventArgs : EventArgs
         {
-            public ItemClickEventArgs(AdapterView parent, View view, int position, long id)
+            public ItemClickEventArgs(int position)
             {
-                Parent = parent;
-                View = view;
                 Position = position;
-                Id = id;
             }
 
-            public AdapterView Parent { get; }
-            public View View { get; }
             public int Position { get; }
-            public long Id { get; }
         }
     }
 
     public class AbsListView : AdapterView
     {
-        IListAdapter adapter;
+        BaseAdapter adapter;
 
         public AbsListView(Context context, IAttributeSet attrs = null, int defStyleAttr = 0) : base(context, attrs, defStyleAttr)
         {
@@ -72,19 +55,19 @@ namespace Android.Widget
 
         public event EventHandler<ItemClickEventArgs> ItemClick;
 
-        public IListAdapter Adapter
+        public BaseAdapter Adapter
         {
             get => adapter;
             set
             {
-                if (adapter is BaseAdapter old)
+                if (adapter != null)
                 {
-                    old.Changed -= Build;
+                    adapter.Changed -= Build;
                 }
                 adapter = value;
-                if (adapter is BaseAdapter added)
+                if (adapter != null)
                 {
-                    added.Changed += Build;
+                    adapter.Changed += Build;
                 }
                 Build();
             }
@@ -101,7 +84,7 @@ namespace Android.Widget
 
         internal void PerformItemClick(int position)
         {
-            ItemClick?.Invoke(this, new ItemClickEventArgs(this, GetChildAt(position), position, adapter.GetItemId(position)));
+            ItemClick?.Invoke(this, new ItemClickEventArgs(position));
         }
     }
 

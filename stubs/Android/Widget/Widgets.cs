@@ -1,5 +1,4 @@
 // Stand-in for the Android.Widget views: they keep text, colour, image and check state; nothing is drawn.
-using System;
 using Android.Content;
 using Android.Content.Res;
 using Android.Graphics;
@@ -18,23 +17,13 @@ namespace Android.Widget
 
     public enum LayoutRules
     {
-        LeftOf = 0,
-        RightOf = 1,
-        Above = 2,
         Below = 3,
-        AlignParentLeft = 9,
-        AlignParentTop = 10,
-        AlignParentRight = 11,
-        AlignParentBottom = 12,
-        CenterInParent = 13,
-        CenterHorizontal = 14,
-        CenterVertical = 15
+        CenterInParent = 13
     }
 
     public enum ToastLength
     {
-        Short = 0,
-        Long = 1
+        Short = 0
     }
 
     public class TextView : View
@@ -54,13 +43,14 @@ namespace Android.Widget
         public string Hint { get; set; }
         public GravityFlags Gravity { get; set; }
         public int CurrentTextColor { get; private set; } = Color.Black;
-        public float TextSize { get; private set; } = 14;
 
         public void SetTextColor(Color color) => CurrentTextColor = color;
 
         public void SetTextColor(ColorStateList colors) => CurrentTextColor = colors.DefaultColor;
 
-        public void SetTextSize(ComplexUnitType unit, float size) => TextSize = TypedValue.ApplyDimension(unit, size, Resources.Instance.DisplayMetrics);
+        public void SetTextSize(ComplexUnitType unit, float size)
+        {
+        }
 
         public void SetSingleLine(bool singleLine = true)
         {
@@ -123,10 +113,7 @@ namespace Android.Widget
 
         public enum ScaleType
         {
-            Center,
-            CenterCrop,
-            CenterInside,
-            FitCenter
+            CenterCrop
         }
     }
 
@@ -144,7 +131,7 @@ namespace Android.Widget
         }
 
         public bool Indeterminate { get; set; }
-        public Drawable IndeterminateDrawable { get; set; } = new Drawable();
+        public Drawable IndeterminateDrawable { get; } = new Drawable();
     }
 
     public class LinearLayout : ViewGroup
@@ -167,13 +154,11 @@ namespace Android.Widget
 
         public new class LayoutParams : MarginLayoutParams
         {
-            public LayoutParams(int width, int height, float weight = 0) : base(width, height)
+            public LayoutParams(int width, int height) : base(width, height)
             {
-                Weight = weight;
             }
 
             public GravityFlags Gravity { get; set; }
-            public float Weight { get; set; }
         }
     }
 
