@@ -44,7 +44,16 @@ namespace Backend
                 }
                 return Ok(new() { ["user"] = user, ["token"] = data.NewToken(user.ID), ["club"] = data.ClubNode(data.ClubOf(user)) });
             });
-            api.MapPost("forgot-password", () => Ok(new()));
+            api.MapPost("forgot-password", async (HttpRequest request) =>
+            {
+                var form = await request.ReadFormAsync();
+                var user = data.FindUser(form["email"]);
+                if (user != null)
+                {
+                    Console.WriteLine($"Mail to {user.Email}: set a new password at {request.Scheme}://{request.Host}/reset-password?code={Guid.NewGuid():N}");
+                }
+                return Ok(new());
+            });
             api.MapPost("register", async (HttpRequest request) =>
             {
                 var form = await request.ReadFormAsync();

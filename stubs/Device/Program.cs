@@ -76,6 +76,9 @@ namespace Device
                 case "run-jobs":
                     AndroidHost.RunJobs();
                     break;
+                case "notification":
+                    AndroidHost.OpenNotification(int.Parse(arg));
+                    break;
                 case "boot":
                     AndroidHost.Boot();
                     break;

@@ -21,6 +21,7 @@ namespace Android.App
     {
         internal string Title;
         internal string Text;
+        internal Intent ContentIntent;
     }
 
     public class NotificationManager
@@ -32,7 +33,7 @@ namespace Android.App
         public void Notify(int id, Notification notification)
         {
             AndroidHost.Notifications.RemoveAll(n => n.Id == id);
-            AndroidHost.Notifications.Add(new NotificationInfo { Id = id, Title = notification.Title, Text = notification.Text });
+            AndroidHost.Notifications.Add(new NotificationInfo { Id = id, Title = notification.Title, Text = notification.Text, Intent = notification.ContentIntent });
         }
 
         public void CancelAll()
@@ -49,9 +50,11 @@ namespace Android.App
 
     public class PendingIntent
     {
+        internal Intent Intent;
+
         public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags)
         {
-            return new PendingIntent();
+            return new PendingIntent { Intent = intent };
         }
 
         public static PendingIntent GetService(Context context, int requestCode, Intent intent, PendingIntentFlags flags)

@@ -14,6 +14,7 @@ namespace Android.Host
         public int Id { get; set; }
         public string Title { get; set; }
         public string Text { get; set; }
+        internal Intent Intent;
     }
 
     public static partial class AndroidHost
@@ -44,6 +45,8 @@ namespace Android.Host
             Notifications.Clear();
             Jobs.Clear();
         }
+
+        public static void OpenNotification(int n) => Run(() => StartActivity(Notifications[n].Intent, null, -1));
 
         public static void RunJobs()
         {

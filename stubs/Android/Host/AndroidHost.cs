@@ -51,7 +51,9 @@ namespace Android.Host
         public static string CameraPicture { get; set; }
         public static List<string> OpenedUrls { get; } = new List<string>();
         public static List<string> Toasts { get; } = new List<string>();
-        public static List<DialogInfo> Dialogs => OnUi(() => OpenDialogs.Select(d => d.Info).ToList());
+        public static List<DialogInfo> Dialogs => OnUi(() => ActivityDialogs.Select(d => d.Info).ToList());
+
+        static IEnumerable<Dialog> ActivityDialogs => OpenDialogs.Where(d => d.Context == TopActivity);
 
         static void Count(int delta)
         {
@@ -197,7 +199,11 @@ namespace Android.Host
             return result;
         }
 
-        public static void Start(Type activityType) => Run(() => StartActivity(new Intent(Application.Context, activityType), null, -1));
+        public static void Start(Type activityType)
+        {
+            Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.Create);
+            Run(() => StartActivity(new Intent(Application.Context, activityType), null, -1));
+        }
 
         internal static void StartActivity(Intent intent, Fragment requester, int requestCode)
         {
@@ -263,11 +269,20 @@ namespace Android.Host
             return (view as ViewGroup)?.Children.Select(c => Search(c, idName)).FirstOrDefault(v => v != null);
         }
 
-        static View FindView(string idName) => Search(OpenDialogs.LastOrDefault()?.View, idName) ?? Search(TopActivity?.Content, idName);
+        static View FindView(string idName) => Search(ActivityDialogs.LastOrDefault()?.View, idName) ?? Search(TopActivity?.Content, idName);
 
-        static View Need(string idName) => FindView(idName) ?? throw new InvalidOperationException("No visible view " + idName);
+        static View Need(string idName)
+        {
+            var view = FindView(idName) ?? throw new InvalidOperationException("No visible view " + idName);
+            var dialog = ActivityDialogs.LastOrDefault();
+            if (dialog != null && Search(dialog.View, idName) == null)
+            {
+                throw new InvalidOperationException($"A dialog is open ('{dialog.Info.Title}'): {idName} takes no taps");
+            }
+            return view;
+        }
 
-        static Dialog TopDialog => OpenDialogs.LastOrDefault() ?? throw new InvalidOperationException("No dialog is open");
+        static Dialog TopDialog => ActivityDialogs.LastOrDefault() ?? throw new InvalidOperationException("No dialog is open");
 
         public static View Find(string idName) => OnUi(() => FindView(idName));
 
@@ -311,7 +326,7 @@ namespace Android.Host
 
         public static void Back() => Run(() =>
         {
-            var dialog = OpenDialogs.LastOrDefault();
+            var dialog = ActivityDialogs.LastOrDefault();
             if (dialog == null)
             {
                 TopActivity?.OnBackPressed();
@@ -360,7 +375,7 @@ namespace Android.Host
             var s = new StringBuilder();
             s.AppendLine(TopActivity?.GetType().Name ?? "(no activity)");
             TopActivity?.Content.Children.ForEach(c => Render(s, c, 1));
-            foreach (var dialog in OpenDialogs)
+            foreach (var dialog in ActivityDialogs)
             {
                 s.AppendLine("[dialog] " + dialog.Info.Title);
                 if (dialog.Info.Message != null)
@@ -392,7 +407,8 @@ namespace Android.Host
             var indent = new string(' ', depth * 2);
             var text = view is CompoundButton c ? $"{(c.Text.Length > 0 ? $" \"{c.Text}\"" : "")} [{(c.Checked ? "x" : " ")}]"
                 : view is TextView t ? (t.Text.Length > 0 ? $" \"{t.Text}\"" : t.Hint != null ? $" ({t.Hint})" : "")
-                : view is ImageView i && i.Drawable != null ? $" <{i.Drawable}>" : "";
+                : view is ImageView i && i.Drawable != null ? $" <{i.Drawable}>"
+                : view.LayoutParameters?.Height >= 0 ? $" height={view.LayoutParameters.Height}" : "";
             s.AppendLine($"{indent}{(view.Id != 0 ? ResourceTable.Name(view.Id) ?? "-" : "-")} {view.GetType().Name}{text}{(view.Enabled ? "" : " (disabled)")}");
             if (view is AbsListView || view is RecyclerView)
             {

@@ -44,7 +44,11 @@ namespace Android.Support.V4.App
                 return this;
             }
 
-            public Builder SetContentIntent(PendingIntent intent) => this;
+            public Builder SetContentIntent(PendingIntent intent)
+            {
+                notification.ContentIntent = intent.Intent;
+                return this;
+            }
 
             public Notification Build() => notification;
         }

@@ -88,6 +88,10 @@ namespace MijnSportpaspoort.Tests.Screens
             Until(() => AndroidHost.Jobs.Count > 0);
             AndroidHost.RunJobs();
             Assert.Single(AndroidHost.Notifications);
+
+            AndroidHost.OpenNotification(0);
+            Assert.Empty(AndroidHost.Notifications);
+            Assert.Equal("MainActivity", AndroidHost.TopActivity.GetType().Name);
         }
     }
 }
