@@ -9,11 +9,11 @@ namespace Lorsaro.Android.Bargraph
 		public Color Color { get; set; } = Color.Orange;
 		public string Label { get; set; } = string.Empty;
 		public bool ShowLabelAboveBar { get; set; }
+		private static readonly Random rnd = new Random();
 
 		public Bar()
 		{
-			var rnd = new Random();
-			var i = rnd.Next(0, 10);
+			var i = rnd.Next(0, 11);
 			var mColor = new Color[]{Color.AliceBlue,Color.AntiqueWhite,Color.Beige,Color.Blue,Color.Chocolate,Color.DarkGray,Color.DarkViolet,Color.DarkKhaki,Color.Fuchsia,Color.Green,Color.Indigo };
 			Color = mColor[i];
 		}

@@ -75,7 +75,7 @@ namespace Lorsaro.Android.Bargraph
                 return;
             }
             LastSize = newHeight;
-            GraphDidLayout(LastSize);
+            GraphDidLayout?.Invoke(LastSize);
             Console.WriteLine("rlGraphYLegend.ViewTreeObserver");
             Console.WriteLine(rlGraphYLegend.Height);
             Console.WriteLine(hsBarGraph.Height);
@@ -97,6 +97,7 @@ namespace Lorsaro.Android.Bargraph
                 ((LegendAdapter)gvLegend.Adapter).NotifyDataSetChanged();
             }
 
+            DataSets = DataSets ?? new List<DataSet>();
             if (Info.CalculateDatasetMargin)
             {
                 CalculateDatasetMargin();
@@ -115,7 +116,7 @@ namespace Lorsaro.Android.Bargraph
         private void SetLegendHeight(GridView gridView)
         {
             var mAdapter = gridView.Adapter;
-            if (mAdapter == null)
+            if (mAdapter == null || mAdapter.Count == 0)
             {
                 return;
             }
@@ -129,8 +130,8 @@ namespace Lorsaro.Android.Bargraph
             float noOfRows = 1;
             if (noOfLegends > 3)
             {
-                noOfRows = noOfLegends / 3;
-                rows = (int)(noOfRows + 1);
+                noOfRows = (float)Math.Ceiling(noOfLegends / 3f);
+                rows = (int)noOfRows;
                 totalHeight *= rows;
             }
             ViewGroup.LayoutParams mParam = gridView.LayoutParameters;
@@ -364,7 +365,8 @@ namespace Lorsaro.Android.Bargraph
                     }
                     xPos += (Info.BarWidth + Info.BarMarginWidth);
                 }
-                xPos += Info.DatasetMarginWidth;
+                //a dataset narrower than the minimum dataset width still takes that width, as its xaxis label does
+                xPos += Math.Max(0, Info.MinDatasetWidth - dataset.dataPoints.Count * (Info.BarWidth + Info.BarMarginWidth)) + Info.DatasetMarginWidth;
             }
         }
 
@@ -444,7 +446,7 @@ namespace Lorsaro.Android.Bargraph
             //new height = graph height - minimum offset from bottom
             float newHeight = height - graphStart;
             //height of bar to max height ratio
-            float ratio = value / (graphMax - graphMin);
+            float ratio = graphMax == graphMin ? 0 : value / (graphMax - graphMin);
             //pos of bar on graph
             float barHeight = ratio * newHeight;
 

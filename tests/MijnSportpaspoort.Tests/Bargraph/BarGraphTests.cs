@@ -32,12 +32,23 @@ namespace MijnSportpaspoort.Tests.Bargraph
             return Enumerable.Range(0, group.ChildCount).Select(group.GetChildAt);
         }
 
-        [Fact]
-        public void ReDrawLaysOutLegendAxesAndBars()
+        private static BarGraph StartGraph()
         {
             AndroidHost.Reset();
             AndroidHost.Start(typeof(GraphActivity));
-            var graph = ((GraphActivity)AndroidHost.TopActivity).Graph;
+            return ((GraphActivity)AndroidHost.TopActivity).Graph;
+        }
+
+        private static void ReDraw(BarGraph graph)
+        {
+            Action redraw = async () => await graph.ReDraw();
+            AndroidHost.Run(redraw);
+        }
+
+        [Fact]
+        public void ReDrawLaysOutLegendAxesAndBars()
+        {
+            var graph = StartGraph();
             int reported = 0;
             graph.GraphDidLayout = height => reported = height;
             graph.Info.Bars.Add(new Bar { Identifier = 0, Label = "Maandag" });
@@ -48,8 +59,7 @@ namespace MijnSportpaspoort.Tests.Bargraph
                 new DataSet { Label = "WEEK 2", dataPoints = { new DataPoint { BarIdentifier = 0, Value = 100, Label = "-40%" }, null } }
             };
 
-            Action redraw = async () => await graph.ReDraw();
-            AndroidHost.Run(redraw);
+            ReDraw(graph);
 
             var legend = graph.FindViewById<GridView>(Resource.Id.gvLegend);
             Assert.Equal(new[] { "Maandag", "Dinsdag" }, Children(legend).Select(item => ((LegendItem)item).tvLegendLabel.Text));
@@ -64,6 +74,27 @@ namespace MijnSportpaspoort.Tests.Bargraph
             Assert.Equal(new int[] { Color.White, Color.Orange, Color.PaleVioletRed }, bars.Select(bar => ((TextView)Children(bar).First()).CurrentTextColor));
             // chart (230 + 20) + legend (0, nothing is measured) + 40
             Assert.Equal(290, reported);
+        }
+
+        [Fact]
+        public void ReDrawWithoutDataOrListenerDrawsAnEmptyGraph()
+        {
+            var graph = StartGraph();
+            ReDraw(graph);
+            Assert.Empty(Children(graph.FindViewById<RelativeLayout>(Resource.Id.rlGraph)).OfType<LinearLayout>());
+        }
+
+        [Fact]
+        public void LabelsOfNarrowDataSetsStayAboveTheirBars()
+        {
+            var graph = StartGraph();
+            graph.Info.Bars.Add(new Bar { Identifier = 0, Label = "Maandag" });
+            graph.DataSets = Enumerable.Range(1, 3).Select(week => new DataSet { Label = "WEEK " + week, dataPoints = { new DataPoint { Value = 100 * week } } }).ToList();
+            ReDraw(graph);
+
+            var plot = Children(graph.FindViewById<RelativeLayout>(Resource.Id.rlGraph)).ToList();
+            Func<View, int> left = view => ((ViewGroup.MarginLayoutParams)view.LayoutParameters).LeftMargin;
+            Assert.Equal(plot.OfType<LinearLayout>().Select(left), plot.OfType<TextView>().Select(left));
         }
     }
 }
