@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Net.Mail;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.DependencyInjection;
@@ -47,6 +48,10 @@ namespace Backend
             api.MapPost("forgot-password", async (HttpRequest request) =>
             {
                 var form = await request.ReadFormAsync();
+                if (!MailAddress.TryCreate(form["email"], out _))
+                {
+                    return Fail("Invalid e-mail address");
+                }
                 var user = data.FindUser(form["email"]);
                 if (user != null)
                 {

@@ -72,7 +72,7 @@ namespace MijnSportpaspoort.Services
                 await Repository.InsertOrReplaceWithChildren(new List<Interfaces.IModel> { response.User });
 			}
 
-			return User;
+			return response.User ?? User;
 		}
 
 		public async Task<User> UpdateUser(User user, string password, Team team, User trainer)

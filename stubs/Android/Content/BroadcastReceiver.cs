@@ -6,6 +6,16 @@ namespace Android.Content
     public abstract class BroadcastReceiver
     {
         public abstract void OnReceive(Context context, Intent intent);
+
+        public PendingResult GoAsync() => new PendingResult();
+
+        // The host keeps the app running, so there is nothing to hold until Finish.
+        public class PendingResult
+        {
+            public void Finish()
+            {
+            }
+        }
     }
 
     [AttributeUsage(AttributeTargets.Class)]

@@ -5,6 +5,12 @@ namespace Java.Lang
 {
     public class Object : IDisposable
     {
+        object value;
+
+        public static implicit operator Object(int value) => new Object { value = value };
+
+        public static explicit operator int(Object value) => (int)value.value;
+
         public void Dispose()
         {
         }

@@ -38,6 +38,8 @@ namespace Android.Support.V4.App
         {
         }
 
+        public void RequestPermissions(string[] permissions, int requestCode) => Activity.RequestPermissions(permissions, requestCode);
+
         public void StartActivity(Intent intent) => Activity.StartActivity(intent);
 
         public void StartActivityForResult(Intent intent, int requestCode) => AndroidHost.StartActivity(intent, this, requestCode);

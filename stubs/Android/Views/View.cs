@@ -66,6 +66,8 @@ namespace Android.Views
         internal ViewGroup ParentGroup;
 
         public Context Context { get; }
+        public IViewParent Parent => ParentGroup;
+        public Java.Lang.Object Tag { get; set; }
         public int Id { get; set; }
         public ViewStates Visibility { get; set; }
         public bool Enabled { get; set; } = true;
@@ -124,7 +126,11 @@ namespace Android.Views
         internal virtual View Find(int id) => Id == id ? this : null;
     }
 
-    public class ViewGroup : View
+    public interface IViewParent
+    {
+    }
+
+    public class ViewGroup : View, IViewParent
     {
         internal readonly List<View> Children = new List<View>();
 

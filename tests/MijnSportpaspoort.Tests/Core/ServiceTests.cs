@@ -1,7 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Threading.Tasks;
+using Android.App;
 using MijnSportpaspoort.Droid;
+using MijnSportpaspoort.Droid.Services;
 using MijnSportpaspoort.Exceptions;
 using MijnSportpaspoort.Interfaces.Repositories;
 using MijnSportpaspoort.Interfaces.Services;
@@ -56,6 +60,25 @@ namespace MijnSportpaspoort.Tests.Core
             Assert.Equal(DateTime.Today, overview[0].Date);
             Assert.Equal(0, overview[0].ID);
             Assert.Contains(overview, s => s.ID != 0);
+        }
+
+        [Fact]
+        public async Task UpdateUserReturnsTheUpdatedUser()
+        {
+            var user = await Login("speler@example.nl");
+            var team = (await Get<IClubService>().FetchClubs()).SelectMany(c => c.Teams).First(t => t.ID == user.TeamID);
+            user.Firstname = "Anna";
+            Assert.Equal("Anna", (await Get<IUserService>().UpdateUser(user, "", team, team.Trainers[0])).Firstname);
+        }
+
+        [Fact]
+        public async Task RemindersAreRegisteredForTrainingsInTheNewYear()
+        {
+            await Login("speler@example.nl");
+            var service = new NotificationService();
+            await service.RegisterUpcomingTrainingNotifications(Application.Context, 1, new DateTime(2026, 12, 31));
+            var registered = (List<DateTime>)typeof(NotificationService).GetField("RegisteredDates", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(service);
+            Assert.Contains(new DateTime(2027, 1, 1, 20, 45, 0), registered);
         }
 
         [Fact]

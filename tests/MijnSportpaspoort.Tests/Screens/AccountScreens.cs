@@ -3,6 +3,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Android.Host;
 using MijnSportpaspoort.Droid;
+using MijnSportpaspoort.Droid.Helpers;
 using MijnSportpaspoort.Droid.Views;
 using MijnSportpaspoort.Interfaces.Repositories;
 using MijnSportpaspoort.Interfaces.Services;
@@ -46,6 +47,10 @@ namespace MijnSportpaspoort.Tests.Screens
         {
             AndroidHost.Start(typeof(MainActivity));
             AndroidHost.Tap("tvForgottenPassword");
+            AndroidHost.Type("etEmail", "speler.example.nl");
+            AndroidHost.Tap("btnReset");
+            Assert.Contains("Er is iets mis gegaan bij het aanvragen van het nieuwe wachtwoord. Probeer het later opnieuw.", AndroidHost.TakeToasts());
+            Assert.Empty(AndroidHost.Dialogs);
             AndroidHost.Type("etEmail", "speler@example.nl");
             AndroidHost.Tap("btnReset");
             Assert.Equal("Nieuw wachtwoord aangevraagd", AndroidHost.Dialogs.Single().Title);
@@ -150,6 +155,9 @@ namespace MijnSportpaspoort.Tests.Screens
             AndroidHost.Dialog("OK");
             Login("speler@example.nl");
             Assert.True(DI.Container.GetInstance<IUserService>().HasAvatar());
+
+            Assert.True(Bitmaps.DownscaleBitmap(file, 20, 15).Result);
+            Assert.Equal(20, SKBitmap.Decode(file).Width);
         }
 
         [Fact]

@@ -110,8 +110,14 @@ namespace MijnSportpaspoort.Droid.Views
                 return;
             }
 
-            if (user.HasAvatar) await this.userService.DownloadAvatar();
-            await this.notificationService.ResetNotifications(this);
+            try
+            {
+                if (user.HasAvatar) await this.userService.DownloadAvatar();
+                await this.notificationService.ResetNotifications(this);
+            }
+            catch (Exception)
+            {
+            }
 
             var intent = new Intent();
             intent.SetClass(this, typeof(MainActivity));

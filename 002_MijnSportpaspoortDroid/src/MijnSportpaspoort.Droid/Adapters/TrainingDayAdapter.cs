@@ -42,13 +42,15 @@ namespace MijnSportpaspoort.Droid.Adapters
                 ImageView removeBtn = view.FindViewById<ImageView>(Resource.Id.ivRemoveTraining);
                 removeBtn.Click += (sender, args) => 
                 {
-                    List.Remove(this[position]);
+                    List.Remove(this[(int)((View)sender).Tag]);
                     ListChanged?.Invoke();
                 };
             }
             
             tvTrainingDay = view.FindViewById<TextView>(Resource.Id.tvTrainingDay);
             tvTrainingTime = view.FindViewById<TextView>(Resource.Id.tvTrainingTime);
+            ivRemoveTraining = view.FindViewById<ImageView>(Resource.Id.ivRemoveTraining);
+            ivRemoveTraining.Tag = position;
 
             TrainingDay Day = this[position];
 

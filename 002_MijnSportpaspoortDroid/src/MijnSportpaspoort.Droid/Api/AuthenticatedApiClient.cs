@@ -84,6 +84,10 @@ namespace MijnSportpaspoort.Api
             try
             {
                 var respone = await GetClient(60).SendAsync(BuildRequest(resource, HttpMethod.Get));
+                if (!respone.IsSuccessStatusCode)
+                {
+                    return null;
+                }
 
                 using (System.IO.Stream Stream = await respone.Content.ReadAsStreamAsync())
                 using (var MemoryStream = new MemoryStream())

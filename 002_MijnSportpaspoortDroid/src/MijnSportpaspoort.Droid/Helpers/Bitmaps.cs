@@ -41,6 +41,7 @@ namespace MijnSportpaspoort.Droid.Helpers
                 await BitmapFactory.DecodeFileAsync(OrgFilename.AbsolutePath, Options);
                 Options.InSampleSize = CalculateInSampleSize(Options, Width, Height);
                 Options.InJustDecodeBounds = false;
+                Bitmap Resized = await BitmapFactory.DecodeFileAsync(OrgFilename.AbsolutePath, Options);
 
                 if (System.IO.File.Exists(SaveTo)) {
                     System.IO.File.Delete(SaveTo);
@@ -48,7 +49,6 @@ namespace MijnSportpaspoort.Droid.Helpers
 
                 using (var Output = new System.IO.FileStream(SaveTo, System.IO.FileMode.CreateNew))
                 {
-                    Bitmap Resized = await BitmapFactory.DecodeFileAsync(OrgFilename.AbsolutePath, Options);
                     Resized.Compress(Bitmap.CompressFormat.Jpeg, 75, Output);
 
                     await Output.FlushAsync();
@@ -116,7 +116,7 @@ namespace MijnSportpaspoort.Droid.Helpers
             {
                 ExifInterface exif = new ExifInterface(OriginalImageFilename);
                 int orientation = exif.GetAttributeInt(ExifInterface.TagOrientation, 0);
-                if (orientation == 1)
+                if (orientation <= 1)
                 {
                     return;
                 }

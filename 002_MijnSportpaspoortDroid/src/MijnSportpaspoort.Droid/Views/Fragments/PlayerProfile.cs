@@ -779,7 +779,7 @@ namespace MijnSportpaspoort.Droid.Views.Fragments
         {
             if (Build.VERSION.SdkInt >= BuildVersionCodes.M && Activity.CheckSelfPermission(Android.Manifest.Permission.Camera) != global::Android.Content.PM.Permission.Granted)
             {
-                Activity.RequestPermissions(new[] { Android.Manifest.Permission.Camera }, CameraPermission);
+                RequestPermissions(new[] { Android.Manifest.Permission.Camera }, CameraPermission);
                 return;
             }
 

@@ -8,9 +8,11 @@ namespace MijnSportpaspoort.Droid.Services
     [IntentFilter(new string[] { Android.Content.Intent.ActionBootCompleted })]
     public class BootReceiver : BroadcastReceiver
     {
-        public override void OnReceive(Context context, Intent intent)
+        public override async void OnReceive(Context context, Intent intent)
         {
-            DI.Container.GetInstance<Interfaces.INotificationService>().ResetNotifications(context);
+            var pendingResult = GoAsync();
+            await DI.Container.GetInstance<Interfaces.INotificationService>().ResetNotifications(context);
+            pendingResult.Finish();
         }
     }
 }

@@ -14,7 +14,9 @@ namespace MijnSportpaspoort.Droid.Services
 
         public override async void OnReceive(Context context, Intent intent)
         {
+            var pendingResult = GoAsync();
             await DI.Container.GetInstance<Interfaces.INotificationService>().HandleIncomingIntent(context, intent);
+            pendingResult.Finish();
         }
     }
 }

@@ -75,7 +75,7 @@ namespace MijnSportpaspoort.Droid.Services
 
             if ((int)Android.OS.Build.VERSION.SdkInt >= 21)
             {
-                builder.SetColor(Resource.Color.primaryTealColor);
+                builder.SetColor(Android.Support.V4.Content.ContextCompat.GetColor(context, Resource.Color.primaryTealColor));
                 builder.SetSmallIcon(Resource.Drawable.icon);
             }
             else
@@ -154,7 +154,7 @@ namespace MijnSportpaspoort.Droid.Services
                 foreach (var day in Days)
                 {
                     var dt = TranslateDate(from, day, 15);
-                    if (dt.DayOfYear >= from.DayOfYear)
+                    if (dt.Date >= from.Date)
                     {
                         RegisterNotification(context, day, dt);
                         from = dt;

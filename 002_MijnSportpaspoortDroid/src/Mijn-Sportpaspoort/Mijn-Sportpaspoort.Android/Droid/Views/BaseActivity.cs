@@ -86,6 +86,7 @@ namespace MijnSportpaspoort.Droid.Views
 				if (container != null)
 				{
 					container.Visibility = ViewStates.Gone;
+					((ViewGroup)container.Parent)?.RemoveView(container);
 					container.Dispose();
 					container = null;
 

@@ -53,11 +53,16 @@ namespace MijnSportpaspoort.Droid.Views
 
             try
             {
-                await this.userService.ForgotPassword(this.Email);
+                if (!await this.userService.ForgotPassword(this.Email))
+                {
+                    throw new Exception("The password reset was not requested");
+                }
             }
             catch (Exception)
             {
                Toast.MakeText(this, "Er is iets mis gegaan bij het aanvragen van het nieuwe wachtwoord. Probeer het later opnieuw.", ToastLength.Short).Show();
+               IsLoading = false;
+               return;
             }
 
             AlertDialogHelper.ShowConfirmDialog(this, "Nieuw wachtwoord aangevraagd", $"U ontvangt binnenkort een link in uw e-mail waarmee u een nieuw wachtwoord kunt instellen.", DialogType.Info, () =>
