@@ -133,7 +133,7 @@ namespace MijnSportpaspoort.Tests.Screens
         }
 
         [Fact]
-        public void AvatarFromCamera()
+        public async Task AvatarFromCamera()
         {
             var file = Path.GetTempFileName();
             using (var bitmap = new SKBitmap(40, 30))
@@ -156,7 +156,7 @@ namespace MijnSportpaspoort.Tests.Screens
             Login("speler@example.nl");
             Assert.True(DI.Container.GetInstance<IUserService>().HasAvatar());
 
-            Assert.True(Bitmaps.DownscaleBitmap(file, 20, 15).Result);
+            Assert.True(await Bitmaps.DownscaleBitmap(file, 20, 15));
             Assert.Equal(20, SKBitmap.Decode(file).Width);
         }
 
