@@ -475,7 +475,7 @@ namespace Lorsaro.Android.Bargraph
         /// <returns></returns>
         private RelativeLayout.LayoutParams GetLayoutParameters(int x, int y)
         {
-            RelativeLayout.LayoutParams layoutParam = new RelativeLayout.LayoutParams(-2, -2);
+            RelativeLayout.LayoutParams layoutParam = new RelativeLayout.LayoutParams(LayoutParams.WrapContent, LayoutParams.WrapContent);
             //horizontal position
             layoutParam.LeftMargin = DpToPixels(x);
             //veritcal position from top of the graph

@@ -147,5 +147,10 @@ namespace Android
             public const int IcDialogAlert = 17301543;
             public const int IcDialogInfo = 17301659;
         }
+
+        public sealed class Style
+        {
+            public const int ThemeMaterialDialogAlert = 16974374;
+        }
     }
 }

@@ -41,6 +41,7 @@ namespace Android.Views
     [Flags]
     public enum WindowManagerFlags
     {
+        NotTouchable = 16
     }
 
     public class Window : Java.Lang.Object

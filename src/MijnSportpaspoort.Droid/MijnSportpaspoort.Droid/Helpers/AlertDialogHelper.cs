@@ -24,8 +24,8 @@ namespace MijnSportpaspoort.Droid.Helpers
 
             AlertDialog.Builder builder;
 
-            if ((int)Build.VERSION.SdkInt >= (int)(BuildVersionCodes.Lollipop))
-                builder = new AlertDialog.Builder(context, 16974374);
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.Lollipop)
+                builder = new AlertDialog.Builder(context, global::Android.Resource.Style.ThemeMaterialDialogAlert);
             else
                 builder = new AlertDialog.Builder(context);
 
@@ -58,8 +58,8 @@ namespace MijnSportpaspoort.Droid.Helpers
 
             AlertDialog.Builder builder;
 
-            if ((int)Build.VERSION.SdkInt >= (int)(BuildVersionCodes.Lollipop))
-                builder = new AlertDialog.Builder(context, 16974374);
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.Lollipop)
+                builder = new AlertDialog.Builder(context, global::Android.Resource.Style.ThemeMaterialDialogAlert);
             else
                 builder = new AlertDialog.Builder(context);
 

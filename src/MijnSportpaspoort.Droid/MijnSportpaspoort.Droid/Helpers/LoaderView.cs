@@ -37,7 +37,7 @@ namespace MijnSportpaspoort.Droid.Helpers
                 SetScreenEnabled(false);
                 RelativeLayout loader = this.GetLoader();
                 loader.Visibility = ViewStates.Visible;
-                this.Root.AddView(loader, new ViewGroup.LayoutParams(-1, -1));
+                this.Root.AddView(loader, new ViewGroup.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent));
                 loader.RequestFocus();
             });
         }
@@ -72,10 +72,10 @@ namespace MijnSportpaspoort.Droid.Helpers
 
                 if (true != enabled)
                 {
-                    Activity?.Window?.SetFlags((WindowManagerFlags)16, (WindowManagerFlags)16);
+                    Activity?.Window?.SetFlags(WindowManagerFlags.NotTouchable, WindowManagerFlags.NotTouchable);
                     return;
                 }
-                Activity?.Window?.ClearFlags((WindowManagerFlags)16);
+                Activity?.Window?.ClearFlags(WindowManagerFlags.NotTouchable);
         }
 
         private void EnableControls(ViewGroup view, bool enabled = true)

@@ -73,7 +73,7 @@ namespace MijnSportpaspoort.Droid.Services
                 .SetContentTitle("Mijn Sportpaspoort")
                 .SetContentText(content);
 
-            if ((int)Android.OS.Build.VERSION.SdkInt >= 21)
+            if (Android.OS.Build.VERSION.SdkInt >= BuildVersionCodes.Lollipop)
             {
                 builder.SetColor(Android.Support.V4.Content.ContextCompat.GetColor(context, Resource.Color.primaryTealColor));
                 builder.SetSmallIcon(Resource.Drawable.icon);
@@ -106,7 +106,7 @@ namespace MijnSportpaspoort.Droid.Services
 
         public void CreateChannel(Context context)
         {
-            if ((int)Android.OS.Build.VERSION.SdkInt < 26)
+            if (Android.OS.Build.VERSION.SdkInt < BuildVersionCodes.O)
                 return;
 
             const NotificationImportance importance = NotificationImportance.Default;
@@ -184,7 +184,7 @@ namespace MijnSportpaspoort.Droid.Services
         {
             RegisteredDates.Add(dateTime);
 
-            if ((int)Android.OS.Build.VERSION.SdkInt >= 26)
+            if (Android.OS.Build.VERSION.SdkInt >= BuildVersionCodes.O)
             {
                 RegisterNotificationJob(context, training, dateTime);
                 return;
@@ -196,12 +196,12 @@ namespace MijnSportpaspoort.Droid.Services
             calendar.Set(Java.Util.CalendarField.HourOfDay, dateTime.Hour);
             calendar.Set(Java.Util.CalendarField.Minute, dateTime.Minute);
             
-            if ((int)Android.OS.Build.VERSION.SdkInt >= 23)
+            if (Android.OS.Build.VERSION.SdkInt >= BuildVersionCodes.M)
             {
                 GetAlarm(context).SetExactAndAllowWhileIdle(AlarmType.RtcWakeup, calendar.TimeInMillis, CreatePendingIntent(context, dateTime));
                 SentryNotification("SetExactAndAllowWhileIdle for " + dateTime.ToString());
             }
-            else if ((int)Android.OS.Build.VERSION.SdkInt >= 19)
+            else if (Android.OS.Build.VERSION.SdkInt >= BuildVersionCodes.Kitkat)
             {
                 GetAlarm(context).SetExact(AlarmType.RtcWakeup, calendar.TimeInMillis, CreatePendingIntent(context, dateTime));
                 SentryNotification("SetExact for " + dateTime.ToString());
@@ -238,7 +238,7 @@ namespace MijnSportpaspoort.Droid.Services
 
         public void RemoveAllNotifications(Context context)
         {
-            if ((int)Android.OS.Build.VERSION.SdkInt >= 26)
+            if (Android.OS.Build.VERSION.SdkInt >= BuildVersionCodes.O)
             {
                 var manager = GetJobScheduler(context);
                 manager.CancelAll();
