@@ -92,9 +92,9 @@ namespace Lorsaro.Android.Bargraph
             }
             else
             {
-                ((LegendAdapter)gvLegend.Adapter).Bars = Info.Bars;
+                legendAdapter.Bars = Info.Bars;
                 SetLegendHeight(gvLegend);
-                ((LegendAdapter)gvLegend.Adapter).NotifyDataSetChanged();
+                legendAdapter.NotifyDataSetChanged();
             }
 
             DataSets = DataSets ?? new List<DataSet>();
@@ -219,13 +219,13 @@ namespace Lorsaro.Android.Bargraph
                 DataPoint minValue = dataset.dataPoints.Where(item => item != null).OrderBy(item => item?.Value).FirstOrDefault();
                 if (minValue != null && minValue.Value < min)
                 {
-                    min = (float)minValue.Value;
+                    min = minValue.Value;
                 }
 
                 DataPoint maxValue = dataset.dataPoints.OrderByDescending(item => item?.Value).FirstOrDefault();
                 if (maxValue != null && maxValue.Value > max)
                 {
-                    max = (float)maxValue.Value;
+                    max = maxValue.Value;
                 }
             }
 

@@ -36,7 +36,7 @@ namespace MijnSportpaspoort.Services
 					typeof(Store.Models.Stress.Day),
 					typeof(Store.Models.RpeScore),
 					typeof(Store.Models.Stress.WeekStress),
-					(typeof(Store.Models.Notification)),
+					typeof(Store.Models.Notification),
 				})
 				{
 					var query = $"DELETE FROM {type.Name}";

@@ -70,7 +70,7 @@ namespace MijnSportpaspoort.Droid.Helpers
         {
                 EnableControls(Root, enabled);
 
-                if (true != enabled)
+                if (!enabled)
                 {
                     Activity?.Window?.SetFlags(WindowManagerFlags.NotTouchable, WindowManagerFlags.NotTouchable);
                     return;
@@ -132,8 +132,8 @@ namespace MijnSportpaspoort.Droid.Helpers
             progressBar.Indeterminate = true;
             progressBar.SetBackgroundColor(Color.Transparent);
             progressBar.IndeterminateDrawable.SetColorFilter(this.Activity.Resources.GetColor(Resource.Color.overlay, null), PorterDuff.Mode.Multiply);
-            ((View)progressBar).LayoutParameters = ((ViewGroup.LayoutParams)new RelativeLayout.LayoutParams(-1, -2));
-            ((ViewGroup)this.Loader).AddView((View)progressBar);
+            progressBar.LayoutParameters = new RelativeLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent);
+            this.Loader.AddView(progressBar);
             return progressBar;
         }
     }
