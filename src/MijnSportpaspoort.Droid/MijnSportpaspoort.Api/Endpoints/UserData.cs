@@ -24,9 +24,7 @@ namespace MijnSportpaspoort.Api.Endpoints
         {
             var response = await ProtectedCaller.PerformCall(new CallerEvent(async (IAuthenticatedApiClient Client) =>
             {
-                var r = await Client.Post("user/avatar", data, "avatar", "file");
-
-                return r;
+                return await Client.Post("user/avatar", data, "avatar", "file");
             }));
 
             if (!response.Success)
@@ -39,22 +37,18 @@ namespace MijnSportpaspoort.Api.Endpoints
 
         public async Task<byte[]> GetAvatar()
         {
-            var response = await ProtectedCaller.PerformDataCall(new DataCallerEvent(async (IAuthenticatedApiClient Client) =>
+            return await ProtectedCaller.PerformDataCall(new DataCallerEvent(async (IAuthenticatedApiClient Client) =>
             {
                 return await Client.GetData("user/avatar");
             }));
-
-            return response;
         }
 
         public async Task<byte[]> GetAvatar(int id)
         {
-            var response = await ProtectedCaller.PerformDataCall(new DataCallerEvent(async (IAuthenticatedApiClient Client) =>
+            return await ProtectedCaller.PerformDataCall(new DataCallerEvent(async (IAuthenticatedApiClient Client) =>
             {
                 return await Client.GetData($"user/{id}/avatar");
             }));
-
-            return response;
         }
 
         public async Task<UserUpdateResponse> GetUserData()

@@ -47,9 +47,7 @@ namespace MijnSportpaspoort.Droid.Adapters
         public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
         {
             View itemView = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.li_rpe_scores, parent, false);
-            RpeScoreViewHolder vh = new RpeScoreViewHolder(itemView);
-
-            return vh;
+            return new RpeScoreViewHolder(itemView);
         }
 
         public override int ItemCount

@@ -27,9 +27,7 @@ namespace MijnSportpaspoort.Droid.Adapters
         public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
         {
             View itemView = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.li_training_day, parent, false);
-            TrainingDayViewHolder vh = new TrainingDayViewHolder(itemView);
-
-            return vh;
+            return new TrainingDayViewHolder(itemView);
         }
 
         public override int ItemCount

@@ -82,9 +82,7 @@ namespace MijnSportpaspoort.Droid.Helpers
 
             await BitmapFactory.DecodeFileAsync(OrgFilename.AbsolutePath, Options);
 
-            int ReqWidth = Width;
-            int ReqHeight = Height;
-            Options.InSampleSize = CalculateInSampleSize(Options, ReqWidth, ReqHeight);
+            Options.InSampleSize = CalculateInSampleSize(Options, Width, Height);
             Options.InJustDecodeBounds = false;
 
             return await BitmapFactory.DecodeFileAsync(OrgFilename.AbsolutePath, Options);
@@ -135,7 +133,7 @@ namespace MijnSportpaspoort.Droid.Helpers
                     matrix.PostRotate(270f);
                 }
 
-                global::Android.Graphics.Bitmap Source = await BitmapFactory.DecodeFileAsync(OriginalImageFilename);
+                Bitmap Source = await BitmapFactory.DecodeFileAsync(OriginalImageFilename);
                 Bitmap FixedThumb = Bitmap.CreateBitmap(Source, 0, 0, Source.Width, Source.Height, matrix, true);
 
                 using (var Output = new System.IO.FileStream(OriginalImageFilename, System.IO.FileMode.Truncate))

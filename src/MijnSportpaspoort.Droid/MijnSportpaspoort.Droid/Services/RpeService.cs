@@ -86,9 +86,7 @@ namespace MijnSportpaspoort.Services
 
         public async Task<List<WeekStress>> GetWeekStress()
         {
-            var weekStress = await WeekStressRepository.All();
-            
-            return weekStress;
+            return await WeekStressRepository.All();
         }
 
         public async Task<bool> RefreshTeamStressData()
@@ -140,9 +138,7 @@ namespace MijnSportpaspoort.Services
         /// </summary>
         public async Task<List<RpeScore>> GetScoresTrainer(int userId)
         {
-            var result = await RpeEndpoint.Scores(userId);
-
-            return result;
+            return await RpeEndpoint.Scores(userId);
         }
         
         /// <summary>
@@ -150,16 +146,12 @@ namespace MijnSportpaspoort.Services
         /// </summary>
         public async Task<List<User>> GetTeamScoresTrainer()
         {
-            var result = await RpeEndpoint.TeamScores();
-
-            return result;
+            return await RpeEndpoint.TeamScores();
         }
         
         public async Task<List<User>> GetLastMatchScores()
         {
-            var result = await RpeEndpoint.GetLastMatchScores();
-
-            return result;
+            return await RpeEndpoint.GetLastMatchScores();
         }
 
         public async Task<bool> RefreshData()

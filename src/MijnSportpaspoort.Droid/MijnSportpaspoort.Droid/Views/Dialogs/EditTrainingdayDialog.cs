@@ -40,11 +40,10 @@ namespace MijnSportpaspoort.Droid.Views.Dialogs
         
         public static EditTrainingdayDialog NewInstance(int day = 0)
         {
-            var frag = new EditTrainingdayDialog
+            return new EditTrainingdayDialog
             {
                 EditingDay = day
             };
-            return frag;
         }
 
         public override Dialog OnCreateDialog(Bundle savedInstanceState)

@@ -242,9 +242,8 @@ namespace MijnSportpaspoort.Droid.Views.EditAccount
         {
             if (currentTeam == null)
                 return;
-            var traingDays =
+            var trainingDays =
                 await trainingDaysRepository.GetDaysFromTeam(currentTeam);
-            var trainingDays = traingDays;
             RunOnUiThread(() =>
             {
                 ((TrainingDayAdapter)lvTrainingdays.Adapter)
@@ -465,10 +464,9 @@ namespace MijnSportpaspoort.Droid.Views.EditAccount
 
             IsLoading = true;
 
-            var context = this;
             var clubs = await clubService.FetchClubs();
 
-            clubAdapter = new GenericAdapter<Club>(context, clubs);
+            clubAdapter = new GenericAdapter<Club>(this, clubs);
 
             IsLoading = false;
 
@@ -522,10 +520,9 @@ namespace MijnSportpaspoort.Droid.Views.EditAccount
 
             IsLoading = true;
 
-            var context = this;
             var teams = await teamRepository.GetTeamsFromClub(currentClub);
 
-            teamAdapter = new GenericAdapter<Team>(context, teams);
+            teamAdapter = new GenericAdapter<Team>(this, teams);
 
             RunOnUiThread(() =>
             {
@@ -591,10 +588,9 @@ namespace MijnSportpaspoort.Droid.Views.EditAccount
 
             IsLoading = true;
 
-            var context = this;
             var trainers =
                 await userRepository.GetTrainersFromTeam(currentTeam);
-            var trainerAdapter = new GenericAdapter<User>(context, trainers);
+            var trainerAdapter = new GenericAdapter<User>(this, trainers);
 
             RunOnUiThread(() =>
             {
