@@ -281,13 +281,13 @@ namespace Lorsaro.Android.Bargraph
 
             //this width will be used to draw horizontal legends
             graphWidth = xPos;
-            int width1 = PixelsToDp(hsBarGraph.Width);
+            int deviceWidth = PixelsToDp(hsBarGraph.Width);
 
             //if graph width is small compared to device width
             //then graph width has to be changed ( device width - (3 * firstbarLeftMargin))
-            if (graphWidth < width1)
+            if (graphWidth < deviceWidth)
             {
-                graphWidth = width1 - (firstbarLeftMargin * 3);
+                graphWidth = deviceWidth - (firstbarLeftMargin * 3);
             }
         }
 

@@ -591,7 +591,7 @@ namespace MijnSportpaspoort.Droid.Views.Fragments
         {
             if (HasInjury)
             {
-                await EndInJury();
+                await EndInjury();
 
             }
             else
@@ -600,7 +600,7 @@ namespace MijnSportpaspoort.Droid.Views.Fragments
             }
         }
 
-        private async Task EndInJury()
+        private async Task EndInjury()
         {
             Injury injury = await injuryRepository.GetCurrentInjury();
             if (injury == null)
